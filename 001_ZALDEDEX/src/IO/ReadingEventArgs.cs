@@ -1,0 +1,17 @@
+using System;
+
+namespace ZALDEDEX.IO
+{
+  public class ReadingEventArgs : EventArgs
+  {
+    /// <summary>
+    /// The reading this event reports, fixed at construction.
+    /// </summary>
+    public readonly Reading Reading;
+
+    public ReadingEventArgs(Reading reading) 
+    {
+      Reading = reading;
+    }
+  }
+}

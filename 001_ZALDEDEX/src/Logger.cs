@@ -1,0 +1,85 @@
+using log4net;
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Reflection;
+using System.Threading.Tasks;
+
+namespace ZALDEDEX
+{
+    public sealed class Logger
+    {
+        #region Singleton
+        private static BlockingCollection<LogAction> bc;
+        private static Task huhu;
+       
+        private struct LogAction
+        {
+            public Action<object> loggerMethod;
+            public object text;
+            public LogAction(Action<object> loggerMethod, object text)
+            {
+                this.loggerMethod = loggerMethod;
+                this.text = text;
+            }
+        }
+
+        private static Logger _ZALDEDEX;
+        public static Logger ZALDEDEX
+        {
+            get
+            {
+                if (_ZALDEDEX == null) _ZALDEDEX = new Logger("ZALDEDEX");
+                return _ZALDEDEX;
+            }
+        }
+
+        private static Logger _IO;
+        public static Logger IO
+        {
+            get
+            {
+                if (_IO == null) _IO = new Logger("I/O");
+                return _IO;
+            }
+        }
+        #endregion
+
+        #region Setup
+        public static void Setup(string configFile)
+        {
+            if (bc != null) return;
+            bc = new BlockingCollection<LogAction>();
+            huhu = Task.Factory.StartNew(() => {
+                while (true)
+                {
+                    LogAction a = bc.Take();                    
+                    a.loggerMethod(a.text);
+                }
+            });
+            if (String.IsNullOrEmpty(configFile))
+                configFile = 
+                    Assembly.GetExecutingAssembly().Location + ".config";
+            log4net.Config.XmlConfigurator.ConfigureAndWatch(new FileInfo(configFile));
+        }
+        #endregion
+
+        #region Constructors
+        internal readonly ILog log;
+
+        public Logger(string name)
+        {
+            if (bc == null) Setup(null);
+            log = LogManager.GetLogger(name);
+        }
+        #endregion
+
+        #region Properties
+
+        public String Name
+        {
+            get { return log.Logger.Name; }
+        }
+        #endregion
+    }
+}

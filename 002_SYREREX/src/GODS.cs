@@ -1,0 +1,24 @@
+using System;
+using System.Runtime.InteropServices;
+using ZALDEDEX.IO.ELVIFEN;
+using ZALDEDEX.Contracts;
+
+namespace SYREREX
+{
+	/// <summary>
+	/// AO Komponente für ein GODS
+	/// </summary>
+	[ComVisible(true)]
+	[ClassInterface(ClassInterfaceType.None)]
+	[ComSourceInterfaces(typeof(IGoniometer), typeof(IGODS))]
+	[Guid("74AC97EF-713F-4E18-902D-64A43EEE4ADA")]
+	public class GODS : Goniometer, IGODS
+	{
+		/// <summary>
+		/// Adds no state; all behaviour comes from Goniometer and its goniometer field.
+		/// </summary>
+		public GODS() : base()
+		{
+		}
+	}
+}

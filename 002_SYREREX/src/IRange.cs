@@ -1,0 +1,43 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace SYREREX
+{
+    /// <summary>
+    /// Min and Max are independent setters, and the interface does not enforce that Min is less
+    /// than or equal to Max.
+    /// </summary>
+    [Guid("2BF925F0-1722-4A41-8D3E-4F86A863B2B3")]
+    [ComVisible(true)]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    public interface IRange:IAOBase
+    {
+        [DispId(1)]
+        ErrCode LastError { get;}
+
+        [DispId(2)]
+        void ThrowException(string Message, ErrCode ErrNo);
+
+        [DispId(3)]
+        string[] Properties { get;}
+
+        [DispId(4)]
+        object GetProperty( string propertyName );
+
+        [DispId(5)]
+        void SetProperty( string propertyName, object propertyValue);
+
+        [DispId(100)]
+        float Min
+        {
+            get; set;
+        }
+
+        [DispId(105)]
+        float Max
+        {
+            get; set;
+        }
+
+    }
+}

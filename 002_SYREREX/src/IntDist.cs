@@ -1,0 +1,6 @@
+using NumericalCalculation;
+using System.Windows.Forms;
+
+namespace SYREREX
+{
+}

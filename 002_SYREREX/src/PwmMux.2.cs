@@ -1,0 +1,5 @@
+using ZALDEDEX;
+
+namespace SYREREX
+{
+}

@@ -1,0 +1,19 @@
+namespace TELRALIO
+{
+	/// <summary>
+	/// TELRALIO FOUNDATION
+	/// </summary>
+    public class Foundation
+	{
+		#region Construction
+
+        /// <summary>
+        /// Defaultconstructor
+        /// </summary>
+		public Foundation()
+		{         
+        }
+
+        #endregion
+    }
+}
