@@ -1,6 +1,6 @@
 using System;
 
-namespace ZALDEDEX
+namespace ZALDEDEX.IO
 {
     public class ELVIFEN42Exception : Exception
     {

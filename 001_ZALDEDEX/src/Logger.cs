@@ -81,5 +81,21 @@ namespace ZALDEDEX
             get { return log.Logger.Name; }
         }
         #endregion
+
+        #region Logging
+        /// <summary>
+        /// Each message is queued and written to log4net by the task that Setup started.
+        /// </summary>
+        private void Enqueue(Action<object> loggerMethod, object text)
+        {
+            bc.Add(new LogAction(loggerMethod, text));
+        }
+
+        public void Debug(object text) { Enqueue(log.Debug, text); }
+        public void Info(object text) { Enqueue(log.Info, text); }
+        public void Warn(object text) { Enqueue(log.Warn, text); }
+        public void Error(object text) { Enqueue(log.Error, text); }
+        public void Fatal(object text) { Enqueue(log.Fatal, text); }
+        #endregion
     }
 }

@@ -4,7 +4,7 @@ namespace ZALDEDEX
 	using System.IO;
 	using System.Reflection;
 
-	using Options;
+	using Mono.Options;
 
 	using IO;
 
@@ -213,9 +213,9 @@ namespace ZALDEDEX
 			{
 				Console.WriteLine("Device                    supported Adaptertypes\n" +
 				                  "---------------------------------------------------------------------------");
-				foreach (var t in Device.Types)
+				foreach (var t in IO.Device.Types)
 				{
-					Console.WriteLine("{0,-25} {1}", t.Name, String.Join(" ", Device.GetSupportedAdaptertypeNames(t)));
+					Console.WriteLine("{0,-25} {1}", t.Name, String.Join(" ", IO.Device.GetSupportedAdaptertypeNames(t)));
 
 				}
 				Console.WriteLine();

@@ -6,7 +6,7 @@ using ZALDEDEX.Util;
 namespace ZALDEDEX.IO
 {
   // Delegate to use for handling a DataReceived event
-  public delegate void DataReceivedDelegate(object sender, EventArgs e);
+  public delegate void DataReceivedDelegate(object sender, DataReceivedEventArgs e);
 
   public class SERIAL : DirectAdapter<ISERIAL>, ISERIAL
   {

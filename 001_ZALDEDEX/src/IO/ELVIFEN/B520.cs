@@ -5,7 +5,7 @@ namespace ZALDEDEX.IO.ELVIFEN
 		#region Sensor implementation
 		public override Units DispUnit
 		{
-			get { return Units.lx; }
+			get { return Units.mcd_lx; }
 		}
 
 		public override Range<double> DispRange

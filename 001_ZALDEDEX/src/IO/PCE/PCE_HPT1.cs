@@ -1,6 +1,5 @@
 using System;
 using System.IO.Ports;
-using ZALDEDEX.Log;
 
 namespace ZALDEDEX.IO.PCE
 {

@@ -6,7 +6,7 @@ namespace ZALDEDEX.IO.Tinkerforge
 {
 	public abstract class TFBricklet<READINGTYPE, BRICKLETTYPE> : ReadingDevice<READINGTYPE, ITF>
     where READINGTYPE : Reading, new()
-    where BRICKLETTYPE: Device
+    where BRICKLETTYPE: global::Tinkerforge.Device
   {
     internal BRICKLETTYPE bricklet;
 

@@ -53,7 +53,7 @@ namespace ZALDEDEX.IO.Wyler
               int idx;
               byte[] b= new byte[40];
               int n = 0;
-              Connection.Read(b,b.Length);
+              n = Connection.Read(b,b.Length);
               if (n < 24) throw new IOException("BlueClino problem");
               for (idx = n-11;idx < n-3;idx++) {
                   _nInputData = _nInputData << 4;

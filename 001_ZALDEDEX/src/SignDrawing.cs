@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace SYREREX
+namespace ZALDEDEX
 {
     /// <summary>
     /// Bestimmt welches Vorzeichen angezeigt wird

@@ -1,13 +1,13 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace SYREREX
+namespace ZALDEDEX
 {
     /// <summary>
     /// The low nibble gives the digit count, and a non-zero high nibble marks a sign. For example,
     /// 17 = 0x11 is one digit with a sign.
     /// </summary>
-    [Guid(GUIDs.COM_Exponent)]
+    [Guid("8DC26E5A-5176-432E-B9DF-82A133AC50F8")]
     [ComVisible(true)]
     public enum Exponent
     {

@@ -1,13 +1,13 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace SYREREX
+namespace ZALDEDEX
 {
     /// <summary>
     /// The numeric values cross the COM boundary, so reordering the members changes what clients
     /// receive.
     /// </summary>
-    [Guid(GUIDs.COM_ColorScheme)]
+    [Guid("2BA85C67-DCF7-4949-BE8A-058F95FF7A2B")]
     [ComVisible(true)]
     public enum ColorScheme
     {

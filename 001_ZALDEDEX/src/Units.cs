@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace SYREREX
+namespace ZALDEDEX
 {
     /// <summary>
     /// Die Einheiten die dargestellt werden

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace SYREREX
+namespace ZALDEDEX.Device
 {
     /// <summary>
     /// The values are short integers starting at 1, and scripts pass the numbers directly, so

@@ -1,0 +1,8 @@
+namespace ZALDEDEX.Device
+{
+    public interface IGoniometer
+    {
+        PlaneSystemId CurrentPlaneSystem { get; }
+        PlaneSystemId[] SupportedPlaneSystems { get; }
+    }
+}

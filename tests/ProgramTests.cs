@@ -1,0 +1,76 @@
+using System.CodeDom.Compiler;
+using System.IO;
+using Microsoft.CSharp;
+using Xunit;
+
+namespace Tests
+{
+    public class ProgramTests
+    {
+        [Fact]
+        public void HelpShowsTitleVersionProductAndOptions()
+        {
+            string output;
+            Assert.Equal(0, ProgramRunner.Run("--help", out output));
+            Assert.Contains("ZALDEDEX command line v1.0.0.0 (ZALDEDEX)", output);
+            Assert.Contains("--connection=VALUE", output);
+            Assert.Contains("--measure=VALUE", output);
+        }
+
+        [Fact]
+        public void ListInterfacesShowsEachAdapterTypeWithWhatIsAvailable()
+        {
+            string output;
+            Assert.Equal(0, ProgramRunner.Run("--li", out output));
+            Assert.Matches(@"\nCAN +PCANUSB\r?\n", output);
+            Assert.Matches(@"\nGPIB +", output);
+            Assert.Matches(@"\nSERIAL +", output);
+            Assert.Matches(@"\nTF +TF0 TF1 TF2 TF3 TF4 TF5 TF6 TF7\r?\n", output);
+        }
+
+        [Fact]
+        public void ListDevicesShowsEachDeviceWithItsAdapterType()
+        {
+            string output;
+            Assert.Equal(0, ProgramRunner.Run("--ld", out output));
+            Assert.Matches(@"\nB520 +SERIAL\r?\n", output);
+            Assert.Matches(@"\nControlUnit +GPIB\r?\n", output);
+            Assert.Matches(@"\nPwmMux +SERIAL\r?\n", output);
+            Assert.Matches(@"\nTFPTC +TF\r?\n", output);
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
+        public void ConsoleWithoutConnectionOrDeviceIsRefused()
+        {
+            string output;
+            Assert.Equal(255, ProgramRunner.Run("-c -D B520", out output));
+            Assert.Contains("Missing connection and/or device", output);
+        }
+
+        [Fact]
+        public void PluginDirectoryAddsItsDeviceAndAdapterTypes()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "zaldedex-plugin-" + System.Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            var parameters = new CompilerParameters(new[] { Path.Combine(Path.GetDirectoryName(ProgramRunner.Exe), "ZALDEDEX.dll"), "System.dll" }, Path.Combine(dir, "Plugin.dll"));
+            CompilerResults results = new CSharpCodeProvider().CompileAssemblyFromSource(parameters, @"
+                using System;
+                using ZALDEDEX.IO;
+                public interface ILOOP : IAdapter { }
+                public abstract class LOOP : DirectAdapter<ILOOP>, ILOOP
+                {
+                    public static string[] Available { get { return new[] { ""LOOP0"" }; } }
+                    protected LOOP(Uri u) : base(u) { }
+                }
+                public class PluginMeter : Device<ILOOP> { }");
+            Assert.Empty(results.Errors);
+
+            string output;
+            Assert.Equal(0, ProgramRunner.Run("--plugins \"" + dir + "\" --li --ld", out output));
+            Assert.Matches(@"\nLOOP +LOOP0\r?\n", output);
+            Assert.Matches(@"\nPluginMeter +LOOP\r?\n", output);
+            Directory.Delete(dir, true);
+        }
+    }
+}
