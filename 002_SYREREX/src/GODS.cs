@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 using ZALDEDEX.IO.ELVIFEN;
-using ZALDEDEX.Contracts;
 
 namespace SYREREX
 {

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using ZALDEDEX;
+using ZALDEDEX.Device;
 using Tools.General;
 using Tools.General.Math;
 

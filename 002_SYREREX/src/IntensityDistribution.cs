@@ -4,6 +4,7 @@ using System;
 using System.Runtime.InteropServices;
 
 using Tools.LMTConversion;
+using ZALDEDEX.Device;
 
 
 namespace SYREREX

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
 using Tools.LMTConversion;
+using ZALDEDEX.Device;
 
 namespace SYREREX
 {

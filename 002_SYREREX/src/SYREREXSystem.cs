@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using Tools.General.Colorimetry;
 using Tools.General.Validation;
 using Tools.LMTConversion;
+using ZALDEDEX.Device;
 
 
 namespace SYREREX

@@ -35,5 +35,13 @@ namespace SYREREX
 			if(!(device is ZALDEDEX.IO.ITemperatureSensor))
 				throw new ArgumentException(typeName + " is not a temperature sensor");
 		}
+
+		/// <summary>
+		/// Temperatur des Sensors in °C
+		/// </summary>
+		public double GetTemperature()
+		{
+			return ((ZALDEDEX.IO.ITemperatureSensor)device).ReadValue(ZALDEDEX.Units.degCelsius);
+		}
 	}
 }

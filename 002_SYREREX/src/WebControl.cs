@@ -11,15 +11,6 @@ using ZALDEDEX.Net;
 namespace SYREREX
 {
 	/// <summary>
-	/// Interface für den Web Server
-	/// </summary>
-	[ComVisible(true)]
-	[EditorBrowsable(EditorBrowsableState.Advanced)]
-	public interface IWebControlEvents
-	{
-	}
-
-	/// <summary>
 	/// AO Komponente für einen WebServer
 	/// </summary>
 	[ComVisible(true)]
