@@ -4,7 +4,6 @@ using System.ServiceProcess;
 using System.Reflection;
 
 using ZALDEDEX;
-using ZALDEDEX.Util.App;
 
 namespace TELRALIO
 {
