@@ -3,7 +3,9 @@
  * pseudo-terminal. A pty refuses the modem-line ioctls (DTR/RTS, TIOCM*) and the serial-driver
  * ioctls (TIOCGSERIAL/TIOCSSERIAL, used for custom baud rates) with ENOTTY or EINVAL; this library
  * makes exactly those calls succeed when they fail so, and tcsetattr succeed where a pty keeps its
- * 8 data bits and no parity. Every other call goes through unchanged.
+ * 8 data bits and no parity. Output written to a pty counts as sent: tcflush does not discard it
+ * (the simulator on the other side may not have read it yet). Every other call goes through
+ * unchanged.
  */
 #define _GNU_SOURCE
 #include <dlfcn.h>
@@ -32,6 +34,17 @@ int tcsetattr(int fd, int action, const struct termios *t)
 		real_tcsetattr = (int (*)(int, int, const struct termios *))dlsym(RTLD_NEXT, "tcsetattr");
 	rc = real_tcsetattr(fd, action, t);
 	return rc < 0 && errno == EINVAL && is_pty(fd) ? 0 : rc;
+}
+
+int tcflush(int fd, int queue)
+{
+	static int (*real_tcflush)(int, int);
+
+	if (!real_tcflush)
+		real_tcflush = (int (*)(int, int))dlsym(RTLD_NEXT, "tcflush");
+	if (is_pty(fd) && queue != TCIFLUSH)
+		return queue == TCOFLUSH ? 0 : real_tcflush(fd, TCIFLUSH);
+	return real_tcflush(fd, queue);
 }
 
 int ioctl(int fd, unsigned long request, ...)
