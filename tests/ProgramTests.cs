@@ -1,5 +1,6 @@
 using System.CodeDom.Compiler;
 using System.IO;
+using System.Linq;
 using Microsoft.CSharp;
 using Xunit;
 
@@ -46,6 +47,46 @@ namespace Tests
             string output;
             Assert.Equal(255, ProgramRunner.Run("-c -D B520", out output));
             Assert.Contains("Missing connection and/or device", output);
+        }
+
+        private static string[] Readings(string output)
+        {
+            return output.Split('\n').Where(l => l.StartsWith("01 0 00 0 5 0 00 1 123.450 E+01")).ToArray();
+        }
+
+        [Fact]
+        public void MeasureTakesTheGivenNumberOfReadings()
+        {
+            using (var sim = Simulator.Serial("B520", "--range 5"))
+            {
+                string output;
+                Assert.Equal(0, ProgramRunner.Run("-m 3 -w 200 -C " + sim.Name + " -D B520", out output));
+                Assert.Equal(3, Readings(output).Length);
+            }
+        }
+
+        [Fact]
+        public void MeasureStopsOnceTheTimeoutHasPassed()
+        {
+            using (var sim = Simulator.Serial("B520", "--range 5"))
+            {
+                string output;
+                Assert.Equal(0, ProgramRunner.Run("-m 100 -w 100 -t 500 -C " + sim.Name + " -D B520", out output));
+                Assert.InRange(Readings(output).Length, 4, 7);
+            }
+        }
+
+        [Fact]
+        public void MeasureNeedsAReadingDeviceAndAConnection()
+        {
+            string output;
+            Assert.Equal(255, ProgramRunner.Run("-m 2 -D B520", out output));
+            Assert.Contains("Missing connection and/or device", output);
+            using (var sim = Simulator.Serial("GenericSerial"))
+            {
+                Assert.Equal(0, ProgramRunner.Run("-m 2 -C " + sim.Name + " -D GenericSerial", out output));
+                Assert.Contains("* Device is not ReadingDevice", output);
+            }
         }
 
         [Fact]

@@ -165,8 +165,46 @@ namespace ZALDEDEX
 			g.DoMoveTo(r, a);
 		}
 
-		public static void Measure()
+		public static int Measure()
 		{
+			if (oMeasureCount <= 0)
+				return 0;
+
+			// Like console mode, measuring needs both a connection and a device.
+			if (String.IsNullOrEmpty(oConnection) || String.IsNullOrEmpty(oDevice))
+			{
+				Console.WriteLine("Missing connection and/or device");
+				return -1;
+			}
+
+			var d = (IDevice) IO.Device.Create(oDevice);
+
+			d.Connect(oConnection);
+
+			if (!(d is IReadingDevice))
+			{
+				Console.WriteLine("* Device is not ReadingDevice");
+				return 0;
+			}
+
+			// oMeasureCount valid readings, oWait ms apart; no further reading once oTimeout ms
+			// have passed since the first. A failed reading is printed as in console mode.
+			var sinceFirst = new System.Diagnostics.Stopwatch();
+			for (int n = 0; n < oMeasureCount && sinceFirst.ElapsedMilliseconds < oTimeout; n++)
+			{
+				if (n > 0)
+					System.Threading.Thread.Sleep(oWait);
+				try
+				{
+					Console.WriteLine(((IReadingDevice) d).GetValidGenericReading());
+				}
+				catch (Exception e)
+				{
+					Console.WriteLine("*" + e.GetType().Name + " " + e.Message);
+				}
+				sinceFirst.Start();
+			}
+			return 0;
 		}
 
 		public static int Main(string[] args)
@@ -233,7 +271,8 @@ namespace ZALDEDEX
 				ConsoleTest(oConnection, oDevice);
 			}
 
-			Measure();
+			if (Measure() != 0)
+				return -1;
 
 			if (!String.IsNullOrEmpty(oTest))
 			{
