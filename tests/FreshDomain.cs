@@ -9,9 +9,13 @@ namespace Tests
     /// </summary>
     public static class FreshDomain
     {
-        public static void Run(CrossAppDomainDelegate action)
+        /// <summary>
+        /// Runs the action in a new AppDomain, where AppDomain.CurrentDomain.GetData("data") gives data.
+        /// </summary>
+        public static void Run(CrossAppDomainDelegate action, string data = null)
         {
             AppDomain domain = AppDomain.CreateDomain("fresh", null, AppDomain.CurrentDomain.SetupInformation);
+            domain.SetData("data", data);
             try { domain.DoCallBack(action); }
             finally { AppDomain.Unload(domain); }
         }

@@ -32,6 +32,17 @@ namespace Tests
         }
 
         [Fact]
+        public void SyrerexGohMovesTheGoniometer()
+        {
+            var goh = new SYREREX.GOH();
+            goh.Connect("GPIB0", 16, 17);
+            goh.MoveTo(7.77f, -8.88f);
+            goh.Disconnect();
+            GoniometerUnitReading r = Connect().GUnit.GetReading();
+            Assert.Equal(new[] { 7.77f, -8.88f }, new[] { r.AngleH, r.AngleV });
+        }
+
+        [Fact]
         public void MoveWithAutoSwitchOffStopsTheAxesAndFails()
         {
             GOH g = Connect();

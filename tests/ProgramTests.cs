@@ -1,7 +1,5 @@
-using System.CodeDom.Compiler;
 using System.IO;
 using System.Linq;
-using Microsoft.CSharp;
 using Xunit;
 
 namespace Tests
@@ -92,21 +90,7 @@ namespace Tests
         [Fact]
         public void PluginDirectoryAddsItsDeviceAndAdapterTypes()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "zaldedex-plugin-" + System.Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            var parameters = new CompilerParameters(new[] { Path.Combine(Path.GetDirectoryName(ProgramRunner.Exe), "ZALDEDEX.dll"), "System.dll" }, Path.Combine(dir, "Plugin.dll"));
-            CompilerResults results = new CSharpCodeProvider().CompileAssemblyFromSource(parameters, @"
-                using System;
-                using ZALDEDEX.IO;
-                public interface ILOOP : IAdapter { }
-                public abstract class LOOP : DirectAdapter<ILOOP>, ILOOP
-                {
-                    public static string[] Available { get { return new[] { ""LOOP0"" }; } }
-                    protected LOOP(Uri u) : base(u) { }
-                }
-                public class PluginMeter : Device<ILOOP> { }");
-            Assert.Empty(results.Errors);
-
+            string dir = Plugin.Build();
             string output;
             Assert.Equal(0, ProgramRunner.Run("--plugins \"" + dir + "\" --li --ld", out output));
             Assert.Matches(@"\nLOOP +LOOP0\r?\n", output);
