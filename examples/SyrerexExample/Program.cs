@@ -1,12 +1,20 @@
 // The host's part for SYREREX, a COM library: no COM host runs here, so this program creates the
 // objects and calls them as a script would, and prints what comes back.
 // Usage: SyrerexExample <L1009 port> <PwmMux port> <GenericSerial port> <TF URI of a PTC bricklet>
+//        <MCU2 port>
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using Microsoft.Win32;
 using SYREREX;
+using ColorScheme = ZALDEDEX.ColorScheme;
+using Exponent = ZALDEDEX.Exponent;
+using SignDrawing = ZALDEDEX.SignDrawing;
+using Units = ZALDEDEX.Units;
 
 static class Example
 {
@@ -30,6 +38,91 @@ static class Example
     static void ShowDevice(string what, Device d)
     {
         Show(what, string.Format("DeviceType={0} Model={1} SerialNo={2} Version={3}", d.DeviceType, d.Model, d.SerialNo, d.Version));
+    }
+
+    static void ShowValueDisplay()
+    {
+        var display = new ValueDisplay { Dock = DockStyle.Fill };
+        display.ColorScheme = ColorScheme.Green;
+        display.Digits = 6;
+        display.FixedDecimal = 2;
+        display.ShowSign = SignDrawing.Always;
+        display.Unit = Units.mcd_lx;
+        display.ShowUnit = true;
+        display.Value = 1234.567f;
+        Show("ValueDisplay 1234.567", "[" + display.Controls.Find("number", true)[0].Text + "]");
+        display.ShowExponent = Exponent.TwoDigitsWithSign;
+        display.FixedDecimal = 3;
+        display.Value = -0.000123f;
+        Show("ValueDisplay -0.000123", "[" + display.Controls.Find("number", true)[0].Text + "] E [" + display.Controls.Find("E", true)[0].Text + "]");
+        var form = new Form { Text = "ValueDisplay", Width = 520, Height = 200 };
+        form.Controls.Add(display);
+        var timer = new System.Windows.Forms.Timer { Interval = 4000 };
+        timer.Tick += (s, e) => form.Close();
+        form.Shown += (s, e) => timer.Start();
+        Application.Run(form);
+    }
+
+    static string Get(string url)
+    {
+        try { return new WebClient().DownloadString(url); }
+        catch (WebException e) { return e.Message; }
+    }
+
+    static void ShowWebControl()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        string root = Path.Combine(Path.GetTempPath(), "syrerex-www");
+        Directory.CreateDirectory(root);
+        File.WriteAllText(Path.Combine(root, "index.html"), "<h1>SYREREX WebControl</h1>");
+        var web = new WebControl { HttpPort = port, Prefix = "127.0.0.1", DocumentRoot = root };
+        string url = "http://127.0.0.1:" + port;
+        web.Run();
+        Show("WebControl /", Get(url + "/"));
+        Show("WebControl /missing.txt", Get(url + "/missing.txt"));
+        Show("WebControl /AXTest/ (none)", "[" + Get(url + "/AXTest/x?a=1") + "]");
+        web.VBAXTestResponse += (ref string[] keys, ref string[] values, ref string response) =>
+        {
+            for (int i = 0; i < keys.Length; i++) response += keys[i] + "=" + values[i] + ";";
+        };
+        Show("WebControl /AXTest/", Get(url + "/AXTest/x?device=B520&value=12.5"));
+        web.Stop();
+    }
+
+    static void PlotWithGnuPlot()
+    {
+        // The host's part on Mono: the registry entry that gnuplot's installer makes on Windows.
+        using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Uninstall\gnuplot_is1"))
+        {
+            key.SetValue("DisplayName", "gnuplot 5.4 patchlevel 4");
+            key.SetValue("Inno Setup: App Path", "/usr");
+        }
+        var plot = new GnuPlot();
+        Show("GnuPlot.WinBinary found", plot.WinBinary);
+        plot.WinBinary = "/usr/bin/gnuplot";
+        plot.Terminal = "png size 640,480";
+        float[] c = { 0, 90, 180, 270 }, g = { 0, 30, 60, 90 };
+        var values = new float[4, 4];
+        for (int i = 0; i < 4; i++)
+            for (int j = 0; j < 4; j++)
+                values[i, j] = 100 * (float)Math.Cos(g[j] * Math.PI / 180) + 10 * i;
+        foreach (string name in new[] { "Plot3d_CG", "Plot3d_CG_manualMax" })
+        {
+            string png = Path.Combine(Path.GetTempPath(), "syrerex-" + name + ".png");
+            File.Delete(png);
+            plot.PltOutFile = Path.Combine(Path.GetTempPath(), "syrerex-" + name + ".plt");
+            plot.PltScript = "set output '" + png + "'\nset title '{0}'\nset zrange [{2}:{1}]\nsplot $DATA with lines title 'I(C,G)'";
+            if (name == "Plot3d_CG")
+                plot.Plot3d_CG("Intensity", ref c, ref g, ref values);
+            else
+                plot.Plot3d_CG_manualMax("Intensity", ref c, ref g, ref values, -50, 200);
+            for (int i = 0; i < 100 && !(File.Exists(png) && new FileInfo(png).Length > 0); i++) Thread.Sleep(100);
+            Thread.Sleep(300);
+            Show("GnuPlot " + name, png + " (" + (File.Exists(png) ? new FileInfo(png).Length + " bytes" : "missing") + ")");
+        }
     }
 
     [STAThread]
@@ -118,6 +211,20 @@ static class Example
         system.ObjectTest("a string");
         Show("ObjectTest", "message box shown and closed");
         Thread.Sleep(500);
+
+        ShowValueDisplay();
+        ShowWebControl();
+
+        var mcu = new MCUControl();
+        mcu.Connect(args[4]);
+        foreach (string text in new[] { "DIS:CLR", "\x1b=  H1s  255,128,050 090 045", "\x1b= !H=   12,50  V=   -3,25 ", "\x1b= !Hello", "\x1b= \x1aMessage", "\x1bX" })
+        {
+            mcu.SendTeleControlStr(text);
+            Show("MCUControl sent", "[" + text.Replace("\x1b", "<ESC>").Replace("\x1a", "<SUB>") + "]");
+        }
+        mcu.Disconnect();
+
+        PlotWithGnuPlot();
         return 0;
     }
 }
