@@ -15,6 +15,7 @@ using ColorScheme = ZALDEDEX.ColorScheme;
 using Exponent = ZALDEDEX.Exponent;
 using SignDrawing = ZALDEDEX.SignDrawing;
 using Units = ZALDEDEX.Units;
+using ZALDEDEX.Device;
 
 static class Example
 {
@@ -125,6 +126,38 @@ static class Example
         }
     }
 
+    static void Calculate(SYREREXSystem system)
+    {
+        double[] wavelengths = { 400, 450, 500, 550, 600, 650, 700 }, spectrum = { 0.2, 0.6, 0.9, 1.0, 0.8, 0.5, 0.3 };
+        Show("CalculateCQS901", system.CalculateCQS901(ref wavelengths, ref spectrum));
+        Show("Colorimetry.CalculateCQS901", new Colorimetry().CalculateCQS901(ref wavelengths, ref spectrum));
+        CIEXYZVector v = system.CreateCIEXYZVector(-0.25, 0.5, 1.5);
+        Show("CIEXYZVector", v.CIEX + ", " + v.CIEY + ", " + v.CIEZ);
+        CIEXYZVector c = system.TristimulusGamutCorrectionOfVector(v, 0.1f);
+        Show("...GamutCorrectionOfVector", c.CIEX + ", " + c.CIEY + ", " + c.CIEZ);
+        c = system.TristimulusGamutCorrection(-0.25, 0.5, 1.5, 0);
+        Show("TristimulusGamutCorrection", c.CIEX + ", " + c.CIEY + ", " + c.CIEZ);
+
+        double[] azimuth = { 0, 90, 180 }, polar = { 0, 30, 60, 90, 120 };
+        double[,] grid = { { 100, 90, 60, 20, 5 }, { 100, 80, 50, 10, 0 }, { 100, 85, 55, 15, 2 } };
+        IntensityDistribution d = system.CreateIntensityDistribution(PlaneSystemId.CGamma, ref azimuth, ref polar, ref grid, true);
+        foreach (var list in new[] { Tuple.Create("AnglesAzimuth", (AngleList)d.AnglesAzimuth), Tuple.Create("AnglesPolar", d.AnglesPolar) })
+            Show(list.Item1, string.Format("Count={0} Min={1} Max={2} Mean={3:0.###} Equidistant={4} StepSize={5} [{6}]", list.Item2.Count, list.Item2.Min, list.Item2.Max, list.Item2.Mean, list.Item2.Equidistant, list.Item2.StepSize, string.Join(" ", list.Item2.AngleArray)));
+        Show("DIntensities[1,*]", Enumerable.Range(0, 5).Select(i => d.DIntensities[1, i]).ToArray());
+        Show("CentroidVector", d.CentroidVector.Select(x => x.ToString("0.###")).ToArray());
+        Show("CentroidAngles", d.CentroidAngles.Select(x => x.ToString("0.##")).ToArray());
+        Show("CentroidIntensity", d.CentroidIntensity);
+        Show("TotalFlux", d.TotalFlux.ToString("0.##"));
+        double[,] converted = system.ConvertSystemOfPlanes(ref grid, PlaneSystemId.CGamma, ref polar, ref azimuth, PlaneSystemId.AAlpha, 30, 120, true);
+        Show("ConvertSystemOfPlanes C-G>A-a", Enumerable.Range(0, converted.GetLength(1)).Select(i => converted[0, i].ToString("0.#")).ToArray());
+        IntensityDistribution raw = system.RawConvertIntensityDistribution(ref grid, PlaneSystemId.BBeta, ref polar, ref azimuth, PlaneSystemId.BBeta);
+        Show("RawConvert B-b>B-b flux", raw.TotalFlux.ToString("0.##"));
+        try { system.RawConvertIntensityDistribution(ref grid, PlaneSystemId.CGamma, ref polar, ref azimuth, PlaneSystemId.LV); }
+        catch (Exception e) { Show("RawConvert C-G>LV", e.Message); }
+        try { system.ConvertSystemOfPlanes(ref grid, PlaneSystemId.VH, ref polar, ref azimuth, PlaneSystemId.XY, 30, 120, false); }
+        catch (Exception e) { Show("ConvertSystemOfPlanes VH>XY", e.GetType().Name); }
+    }
+
     [STAThread]
     static int Main(string[] args)
     {
@@ -225,6 +258,7 @@ static class Example
         mcu.Disconnect();
 
         PlotWithGnuPlot();
+        Calculate(system);
         return 0;
     }
 }
