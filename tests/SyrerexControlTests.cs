@@ -10,6 +10,7 @@ using Xunit;
 
 namespace Tests
 {
+    [Collection("Registry")]
     public class SyrerexControlTests
     {
         [Fact]
