@@ -19,10 +19,12 @@ namespace ZALDEDEX.Forms {
                 // reach it. DeviceAttached runs after the new one is stored.
                 if (device != null) {
                     DeviceDetached();
+                    ReadingEvent(false);
                     device = null;
                 }
                 device = value;
                 if (device != null) {
+                    ReadingEvent(true);
                     DeviceAttached();
                 }
             }
@@ -43,6 +45,17 @@ namespace ZALDEDEX.Forms {
         }
 
         protected virtual void OnReading(Reading reading) { }
+
+        /// <summary>
+        /// Adds HandleReadingEvent to a reading device's OnReadingHandler event, or removes it.
+        /// </summary>
+        private void ReadingEvent(bool add) {
+            var readingEvent = device.GetType().GetEvent("OnReadingHandler");
+            if (readingEvent == null) return;
+            var handler = Delegate.CreateDelegate(readingEvent.EventHandlerType, this, "HandleReadingEvent");
+            if (add) readingEvent.AddEventHandler(device, handler);
+            else readingEvent.RemoveEventHandler(device, handler);
+        }
 
         protected virtual void DeviceAttached() { }
 

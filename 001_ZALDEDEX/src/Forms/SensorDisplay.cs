@@ -60,6 +60,16 @@ namespace ZALDEDEX.Forms
             Display.Enabled = Device != null && Device.Connection != null;
         }
 
+        /// <summary>
+        /// Shows the reading's number: Value where the reading has one (BisyncReading), else Data.
+        /// </summary>
+        protected override void OnReading(Reading reading)
+        {
+            var number = reading.GetType().GetProperty("Value") ?? reading.GetType().GetProperty("Data");
+            float value = Convert.ToSingle(number.GetValue(reading, null));
+            this.LMT42Invoke(() => Display.Value = value);
+        }
+
         protected override void OnConnectChanged()
         { 
             Display.Enabled = Device != null && Device.Connection != null; 
