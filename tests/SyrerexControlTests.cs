@@ -1,8 +1,5 @@
 using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
 using System.Threading;
 using Microsoft.Win32;
 using SYREREX;
@@ -34,23 +31,10 @@ namespace Tests
             Assert.Equal(new object[] { ZALDEDEX.Units.degCelsius, ZALDEDEX.ColorScheme.Amber }, new object[] { display.Unit, display.ColorScheme });
         }
 
-        private static string Request(int port, string path)
-        {
-            using (var client = new TcpClient("127.0.0.1", port))
-            {
-                byte[] request = Encoding.ASCII.GetBytes("GET " + path + " HTTP/1.0\r\nHost: 127.0.0.1\r\n\r\n");
-                client.GetStream().Write(request, 0, request.Length);
-                return new StreamReader(client.GetStream()).ReadToEnd();
-            }
-        }
-
         [Fact]
         public void WebControlServesFilesAndAXTest()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
+            int port = Http.FreePort();
             string root = Path.Combine(Path.GetTempPath(), "webcontrol-" + Guid.NewGuid().ToString("N"), "www");
             Directory.CreateDirectory(root);
             File.WriteAllText(Path.Combine(root, "index.html"), "<p>index</p>");
@@ -59,15 +43,15 @@ namespace Tests
             web.Run();
             try
             {
-                Assert.EndsWith("<p>index</p>", Request(port, "/"));
-                Assert.Contains(" 404 ", Request(port, "/missing.txt"));
-                Assert.Contains(" 404 ", Request(port, "/%2e%2e/secret.txt"));
-                Assert.Matches(@"^HTTP/1\.\d 200 [^\n]*\r\n(.*\r\n)*\r\n$", Request(port, "/AXTest/x?a=1"));
+                Assert.EndsWith("<p>index</p>", Http.Request(port, "/"));
+                Assert.Contains(" 404 ", Http.Request(port, "/missing.txt"));
+                Assert.Contains(" 404 ", Http.Request(port, "/%2e%2e/secret.txt"));
+                Assert.Matches(@"^HTTP/1\.\d 200 [^\n]*\r\n(.*\r\n)*\r\n$", Http.Request(port, "/AXTest/x?a=1"));
                 web.VBAXTestResponse += (ref string[] keys, ref string[] values, ref string response) =>
                 {
                     for (int i = 0; i < keys.Length; i++) response += keys[i] + "=" + values[i] + ";";
                 };
-                Assert.EndsWith("\r\n\r\ndevice=B520;value=12.5;", Request(port, "/AXTest/x?device=B520&value=12.5&value=13"));
+                Assert.EndsWith("\r\n\r\ndevice=B520;value=12.5;", Http.Request(port, "/AXTest/x?device=B520&value=12.5&value=13"));
             }
             finally
             {

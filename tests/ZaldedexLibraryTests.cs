@@ -1,9 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
 using ZALDEDEX;
 using ZALDEDEX.Forms;
 using ZALDEDEX.Limes;
@@ -69,23 +66,10 @@ namespace Tests
             Assert.Equal(75, display.Height);
         }
 
-        private static string Request(int port, string path)
-        {
-            using (var client = new TcpClient("127.0.0.1", port))
-            {
-                byte[] request = Encoding.ASCII.GetBytes("GET " + path + " HTTP/1.0\r\nHost: 127.0.0.1\r\n\r\n");
-                client.GetStream().Write(request, 0, request.Length);
-                return new StreamReader(client.GetStream()).ReadToEnd();
-            }
-        }
-
         [Fact]
         public void WebServerServesTheDocumentRootAndAXTest()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
+            int port = Http.FreePort();
             string root = Path.Combine(Path.GetTempPath(), "webserver-" + Guid.NewGuid().ToString("N"), "www");
             Directory.CreateDirectory(Path.Combine(root, "sub"));
             File.WriteAllText(Path.Combine(root, "sub", "index.html"), "<p>sub</p>");
@@ -95,14 +79,14 @@ namespace Tests
             server.Run();
             try
             {
-                string sub = Request(port, "/sub/");
+                string sub = Http.Request(port, "/sub/");
                 Assert.Contains("Content-Type: text/html", sub);
                 Assert.EndsWith("<p>sub</p>", sub);
-                Assert.Contains("Content-Type: application/json", Request(port, "/data.json"));
-                Assert.Contains(" 404 ", Request(port, "/%2e%2e/secret.txt"));
-                Assert.EndsWith("Oh wie schön ist Panama", Request(port, "/AXTest/x?a=1"));
+                Assert.Contains("Content-Type: application/json", Http.Request(port, "/data.json"));
+                Assert.Contains(" 404 ", Http.Request(port, "/%2e%2e/secret.txt"));
+                Assert.EndsWith("Oh wie schön ist Panama", Http.Request(port, "/AXTest/x?a=1"));
                 server.AXTestResponse += (ctx, s) => WebServer.SendString(ctx, "a is " + ctx.Request.QueryString["a"]);
-                Assert.EndsWith("a is 1", Request(port, "/AXTest/x?a=1"));
+                Assert.EndsWith("a is 1", Http.Request(port, "/AXTest/x?a=1"));
             }
             finally
             {
