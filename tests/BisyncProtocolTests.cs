@@ -49,5 +49,11 @@ namespace Tests
             var noDle = new DeviceSide(Enumerable.Repeat((byte)'x', 9).Concat(new byte[] { 0x10, 0x02 }).ToArray());
             Assert.Contains("DLE", Assert.Throws<ZALDEDEX.IO.IOException>(() => new BisyncProtocol().Receive(noDle, buffer)).Message);
         }
+
+        [Fact]
+        public void AShortReplyIsAFormatError()
+        {
+            Assert.Throws<ZALDEDEX.IO.IOException>(() => new BisyncReading().SetData("01 0 00"));
+        }
     }
 }

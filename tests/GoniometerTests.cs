@@ -64,7 +64,7 @@ namespace Tests
         public void ReadTimeoutGoesThroughTheDriversTimeoutCodes()
         {
             IAdapter gpib = Connect().GUnit.Connection.Adapter;
-            foreach (var ms in new[] { new[] { 1000, 1000 }, new[] { 3000, 3000 }, new[] { 2, 1 }, new[] { 5, 3 } })
+            foreach (var ms in new[] { new[] { 1000, 1000 }, new[] { 3000, 3000 }, new[] { 2, 1 }, new[] { 5, 3 }, new[] { int.MaxValue, 1000000 } })
             {
                 gpib.ReadTimeout = ms[0];
                 Assert.Equal(ms[1], gpib.ReadTimeout);

@@ -35,6 +35,8 @@ namespace Tests
         [Theory]
         [InlineData(5, 2, Exponent.None, SignDrawing.OnlyNegative, 12.345f, "  12.35", "")]
         [InlineData(5, 2, Exponent.None, SignDrawing.OnlyNegative, 0.5f, "   0.50", "")]
+        [InlineData(5, 2, Exponent.None, SignDrawing.OnlyNegative, 0.05f, "   0.05", "")]
+        [InlineData(8, 0, Exponent.None, SignDrawing.OnlyNegative, 2e7f, " 20000000.", "")]
         [InlineData(5, 0, Exponent.None, SignDrawing.OnlyNegative, 42f, "    42.", "")]
         [InlineData(5, 2, Exponent.None, SignDrawing.OnlyNegative, 123456f, "------", "--")]
         [InlineData(5, 2, Exponent.None, SignDrawing.Never, -1f, "-----", "--")]
@@ -64,6 +66,31 @@ namespace Tests
             display.Width = 300;
             display.AspectRatio = 4;
             Assert.Equal(75, display.Height);
+        }
+
+        private sealed class PaintedField : LuminousField
+        {
+            public void PaintNow()
+            {
+                using (var bitmap = new System.Drawing.Bitmap(Width, Height))
+                using (var graphics = System.Drawing.Graphics.FromImage(bitmap))
+                    OnPaint(new System.Windows.Forms.PaintEventArgs(graphics, ClientRectangle));
+            }
+        }
+
+        [Fact]
+        public void FieldRefitsItsFontToNewTextAndRaisesResize()
+        {
+            var field = new PaintedField { BackgroundDigits = 0, Width = 200, Height = 60, Text = "1" };
+            field.PaintNow();
+            float one = field.Font.SizeInPoints;
+            field.Text = "12345678";
+            field.PaintNow();
+            Assert.True(field.Font.SizeInPoints < one);
+            int resized = 0;
+            field.Resize += (s, a) => resized++;
+            field.Width = 100;
+            Assert.Equal(1, resized);
         }
 
         [Fact]

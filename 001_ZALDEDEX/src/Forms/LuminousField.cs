@@ -99,7 +99,7 @@ namespace ZALDEDEX.Forms {
             }
         }
 
-        [DefaultValue(typeof(Color), "25, 0, 5")]
+        [DefaultValue(typeof(Color), "9, 0, 0")]
         public override Color BackColor {
             get { return base.BackColor; }
             set {
@@ -179,7 +179,8 @@ namespace ZALDEDEX.Forms {
 
         protected override void OnPaint(PaintEventArgs e) {
             Graphics graphics = e.Graphics;
-            graphics.FillRectangle(new SolidBrush(this.BackColor), e.ClipRectangle);
+            using (var brush = new SolidBrush(this.BackColor))
+                graphics.FillRectangle(brush, e.ClipRectangle);
 
             // When the control is under 5 px in either direction, or there is nothing to draw,
             // only the background is painted.
@@ -221,8 +222,11 @@ namespace ZALDEDEX.Forms {
                         break; // good font-size
                     }
                     // The Font setter resets last_width. The cache is written only after the loop,
-                    // so it still holds afterwards.
+                    // so it still holds afterwards. A font that an earlier step made is released;
+                    // the one the control had before stays with whoever set it.
+                    Font old = Font;
                     Font = new Font(Font.FontFamily, pt, Font.Style, Font.Unit);
+                    if (i != 0) old.Dispose();
                     ++i;
                 }
 
@@ -242,10 +246,11 @@ namespace ZALDEDEX.Forms {
             // background.
             if (Enabled) {
                 if (backgroundDigits > 0) {
-                    graphics.FillRectangle(new SolidBrush(this.SegmentBackColor), origin.X, origin.Y, size.Width, size.Height);
+                    using (var brush = new SolidBrush(this.SegmentBackColor))
+                        graphics.FillRectangle(brush, origin.X, origin.Y, size.Width, size.Height);
                     TextRenderer.DrawText(graphics, background, Font, origin, segmentColor, TextFormatFlags.NoPadding | TextFormatFlags.NoPrefix);
                 }
-                TextRenderer.DrawText(graphics, Text + '\x2008', Font, origin, ForeColor, TextFormatFlags.NoPadding | TextFormatFlags.NoPrefix);
+                TextRenderer.DrawText(graphics, Text + (backgroundDigits > 0 ? "\x2008" : ""), Font, origin, ForeColor, TextFormatFlags.NoPadding | TextFormatFlags.NoPrefix);
             } else {
                 TextRenderer.DrawText(graphics, Text + (backgroundDigits > 0 ? "\x2008" : ""), Font, origin, this.SegmentColor, TextFormatFlags.NoPadding | TextFormatFlags.NoPrefix);
             }
@@ -254,11 +259,14 @@ namespace ZALDEDEX.Forms {
         protected override void OnSizeChanged(EventArgs e) {
             // The next paint refits the font, because Width or Height no longer matches the cached
             // size.
+            base.OnSizeChanged(e);
             this.Invalidate();
         }
 
         protected override void OnTextChanged(EventArgs e) {
             base.OnTextChanged(e);
+            // With no background digits the fit measures Text, so a new text refits the font.
+            if (backgroundDigits == 0) last_width = -1;
             this.Invalidate();
         }
 

@@ -235,6 +235,10 @@ namespace ZALDEDEX.Forms
                     {
                         if (epos + fixedDecimal > digits)
                             throw new ArgumentOutOfRangeException();
+                        // Zeros fill up to the point, e.g. "5" with epos -2 becomes "005" (0.05)
+                        // and "2" with epos 7 becomes "20000000".
+                        if (epos < 0) { s = new string('0', -epos) + s; epos = 0; }
+                        s = s.PadRight(epos + 1, '0');
                         // Insert the decimal point after the integer digits
                         s = s.Substring(0, epos + 1) + '.' + s.Substring(epos + 1);
                         // The "#" pattern rounds to the fixed decimals and drops a leading zero,

@@ -119,6 +119,7 @@ namespace ZALDEDEX.IO
 
         public static Device Create(string deviceName)
         {
+            Exception error = null;
             foreach (Type devType in Types)
             {
                 if (devType.Name == deviceName)
@@ -129,14 +130,16 @@ namespace ZALDEDEX.IO
                         // other type with the same name.
                         return (Device)Activator.CreateInstance(devType);
                     }
-                    catch
+                    catch (Exception e)
                     {
+                        error = e;
                         continue;
                     }
                 }
             }
-            // Thrown when no type has this name or every matching type failed to construct.
-            throw new ArgumentException("Invalid Devicename");
+            // Thrown when no type has this name or every matching type failed to construct; the
+            // last construction failure is its inner exception.
+            throw new ArgumentException("Invalid Devicename", error);
         }
 
         public Connection Connection

@@ -69,7 +69,7 @@ namespace ZALDEDEX.IO
 			// No wait before the first reading or when DelayBetweenReadings is zero.
 			if (this.lastReading != null && DelayBetweenReadings != 0)
 			{
-                int waitIntervall = (int)((Stopwatch.GetTimestamp() - this.lastReading.LastSetTimestamp) * (1000 / Stopwatch.Frequency)) + DelayBetweenReadings;
+                int waitIntervall = DelayBetweenReadings - (int)((Stopwatch.GetTimestamp() - this.lastReading.LastSetTimestamp) * 1000 / Stopwatch.Frequency);
                 if (waitIntervall > 0)
                 {
 				    Thread.Sleep(waitIntervall);

@@ -153,11 +153,12 @@ namespace ZALDEDEX.Net
             }
             if (fi.Exists)
             {
-                var f = new FileStream(filename, FileMode.Open, FileAccess.Read);
-                ctx.Response.ContentLength64 = fi.Length;
-                ctx.Response.ContentType = GetMimeMapping(filename);
-                f.CopyTo(ctx.Response.OutputStream);
-                f.Close();
+                using (var f = new FileStream(filename, FileMode.Open, FileAccess.Read))
+                {
+                    ctx.Response.ContentLength64 = fi.Length;
+                    ctx.Response.ContentType = GetMimeMapping(filename);
+                    f.CopyTo(ctx.Response.OutputStream);
+                }
             }
             else
             {
@@ -247,7 +248,12 @@ namespace ZALDEDEX.Net
                     SendFileResponse(ctx, this);
                 }
             }
-            catch {}
+            catch (Exception e)
+            {
+                Logger.Error(ctx.Request.RawUrl + ": " + e.Message);
+                // Once the headers are out the status can't change any more.
+                try { ctx.Response.StatusCode = 500; } catch (InvalidOperationException) { }
+            }
             finally
             {
                 ctx.Response.OutputStream.Close();

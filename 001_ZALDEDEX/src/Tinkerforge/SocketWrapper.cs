@@ -21,7 +21,15 @@ namespace Tinkerforge
             socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
             // Small writes go out at once instead of being batched.
             socket.NoDelay = true;
-            socket.Connect(host, port);
+            try
+            {
+                socket.Connect(host, port);
+            }
+            catch
+            {
+                socket.Close();
+                throw;
+            }
             stream = new NetworkStream(socket);
         }
 

@@ -59,7 +59,7 @@ namespace ZALDEDEX.IO.ELVIFEN
             }
             catch (Exception e)
             {
-                throw new ZALDEDEX.IO.IOException("Format [" + ResponseString.Substring(19) + "]", e);
+                throw new ZALDEDEX.IO.IOException("Format [" + (ResponseString.Length > 19 ? ResponseString.Substring(19) : ResponseString) + "]", e);
             }
         }
 

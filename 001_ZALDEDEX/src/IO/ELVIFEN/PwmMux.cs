@@ -103,7 +103,7 @@ namespace ZALDEDEX.IO.ELVIFEN
 			}
 
 			m_model = "PMS";
-			m_version = answer.Substring(16);
+			m_version = answer.Substring(20);
 		}
 
 		protected override void OnBeforeSendCommand(ref string command)

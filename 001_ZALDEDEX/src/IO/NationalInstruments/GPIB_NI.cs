@@ -314,7 +314,7 @@ namespace ZALDEDEX.IO.NationalInstruments
         static extern void Send(Int16 BoardID, UInt16 addr, byte[] databuf, UInt16 datacnt, UInt16 eotMode);
         #endregion
 
-        public GPIB_NI(Uri boardUri) : base(boardUri) {}
+        public GPIB_NI(Uri boardUri) : base(boardUri) { adapterNum = short.Parse(Name.Substring(_Prefix.Length)); }
 
         /// <summary>
         /// Converts a timeout code to milliseconds. Odd codes are powers of ten and even codes are
@@ -347,7 +347,8 @@ namespace ZALDEDEX.IO.NationalInstruments
                 if (timeout < t * 9.5) break;
                 t = t * 10;
             }
-            return enu;
+            // Beyond 1000 s the longest timeout (T1000s) is taken.
+            return Math.Min(enu, T1000s);
         }
 
         /// <summary>
@@ -391,10 +392,10 @@ namespace ZALDEDEX.IO.NationalInstruments
                     for (Int16 i = 0; i < 8; i++)
                     {
                         // A non-negative handle alone is not taken as proof; iberr must also be 0.
-                        if ((handle = ibdev(i, NO_SAD, NO_SAD, 3, 0, REOS)) >= 0
-                            && ThreadIberr() == 0)
+                        if ((handle = ibdev(i, NO_SAD, NO_SAD, 3, 0, REOS)) >= 0)
                         {
-                            Names.Add(AdapterNumToName(i));
+                            if (ThreadIberr() == 0)
+                                Names.Add(AdapterNumToName(i));
                             ibonl(handle, 0);
                         }
                     }
