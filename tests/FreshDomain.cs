@@ -14,7 +14,10 @@ namespace Tests
         /// </summary>
         public static void Run(CrossAppDomainDelegate action, string data = null)
         {
-            AppDomain domain = AppDomain.CreateDomain("fresh", null, AppDomain.CurrentDomain.SetupInformation);
+            AppDomainSetup setup = AppDomain.CurrentDomain.SetupInformation;
+            // Without shadow copies an assembly's Location is the folder it was built into.
+            setup.ShadowCopyFiles = "false";
+            AppDomain domain = AppDomain.CreateDomain("fresh", null, setup);
             domain.SetData("data", data);
             try { domain.DoCallBack(action); }
             finally { AppDomain.Unload(domain); }

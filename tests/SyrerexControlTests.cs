@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
+using System.Windows.Forms;
 using Microsoft.Win32;
 using SYREREX;
 using Xunit;
@@ -40,6 +42,8 @@ namespace Tests
             File.WriteAllText(Path.Combine(root, "index.html"), "<p>index</p>");
             File.WriteAllText(Path.Combine(root, "..", "secret.txt"), "secret");
             var web = new WebControl { HttpPort = port, Prefix = "127.0.0.1", DocumentRoot = root };
+            int connects = 0;
+            web.Connect += () => connects++;
             web.Run();
             try
             {
@@ -52,11 +56,46 @@ namespace Tests
                     for (int i = 0; i < keys.Length; i++) response += keys[i] + "=" + values[i] + ";";
                 };
                 Assert.EndsWith("\r\n\r\ndevice=B520;value=12.5;", Http.Request(port, "/AXTest/x?device=B520&value=12.5&value=13"));
+                Assert.Equal(5, connects);
+                web.Dispose();
+                Assert.Throws<System.Net.Sockets.SocketException>(() => Http.Request(port, "/"));
             }
             finally
             {
                 web.Stop();
             }
+        }
+
+        [Fact]
+        public void TabInAChildOfAnAOControlOnAFormMovesOn()
+        {
+            var control = new AOControl();
+            TextBox a = new TextBox(), b = new TextBox();
+            control.Controls.Add(a);
+            control.Controls.Add(b);
+            var form = new Form();
+            form.Controls.Add(control);
+            form.Show();
+            try
+            {
+                control.ActiveControl = a;
+                ActiveX.TabHandler(a, new KeyEventArgs(Keys.Tab));
+                Assert.Same(b, control.ActiveControl);
+            }
+            finally
+            {
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void SetPropertyOfAControlTakesNothing()
+        {
+            // SetProperty shows message boxes; as a user would, the test closes them.
+            bool done = false;
+            new Thread(() => { while (!done) { Thread.Sleep(300); foreach (Form f in Application.OpenForms.Cast<Form>().ToArray()) f.Invoke((Action)f.Close); } }) { IsBackground = true }.Start();
+            new ValueDisplay().SetProperty("x", null);
+            done = true;
         }
 
         [Fact]

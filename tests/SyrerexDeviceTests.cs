@@ -49,7 +49,14 @@ namespace Tests
         [Fact]
         public void PluginDirectoryAddsItsDevices()
         {
-            FreshDomain.Run(AddPlugin, Plugin.Build());
+            string plugin = Plugin.Build();
+            FreshDomain.Run(AddPlugin, plugin);
+            // A plugins folder beside SYREREX.dll joins at the first AO object of a process.
+            string beside = Path.Combine(Path.GetDirectoryName(ProgramRunner.Exe), "plugins");
+            Directory.CreateDirectory(beside);
+            File.Copy(Path.Combine(plugin, "Plugin.dll"), Path.Combine(beside, "Plugin.dll"), true);
+            try { FreshDomain.Run(() => Assert.True(new SYREREXSystem().SupportedDevices.Contains("PluginMeter"))); }
+            finally { Directory.Delete(beside, true); }
         }
 
         private static void AddPlugin()

@@ -25,7 +25,7 @@ namespace SYREREX
 			// constructor tries again.
 			if (initialized) return;
 			ReflectionUtil.AddPathAndProbingFromConfig(null);
-			string path = Assembly.GetExecutingAssembly().Location +"\\plugins";
+			string path = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "plugins");
 			// The plugins directory is optional. Nothing is added when it does not exist.
 			if (Directory.Exists(path)) ReflectionUtil.AddPluginDirectory(path);
 			initialized = true;
@@ -92,7 +92,7 @@ namespace SYREREX
 			// The code is stored before the throw. The exception carries only the message, so VB
 			// callers read the code back through LastError after catching.
 			lastError = ErrNo;
-			ex.HelpLink = string.Empty;
+			ex.HelpLink = helpLink;
 			throw ex;
 		}
 

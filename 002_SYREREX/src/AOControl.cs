@@ -118,7 +118,7 @@ namespace SYREREX
 
 		public void SetProperty(string propertyName, object propertyValue)
 		{
-			MessageBox.Show(string.Format("Habe {0}", propertyValue.GetType().Name));
+			MessageBox.Show(string.Format("Habe {0}", propertyValue == null ? "null" : propertyValue.GetType().Name));
 			Fire_GenericEvent(this, new EventArgs());
 		}
 		#endregion IAOBase

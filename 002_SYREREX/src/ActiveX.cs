@@ -22,7 +22,7 @@ namespace SYREREX
 		[DllImport("user32.dll", CharSet=CharSet.Auto, ExactSpelling=true)]
 		private static extern short GetKeyState(int nVirtKey);
 
-		private const int KEY_PRESSED = 0x1000;
+		private const int KEY_PRESSED = 0x8000;
 		/// <summary>
 		/// Konstruktor
 		/// </summary>
@@ -45,7 +45,7 @@ namespace SYREREX
 			using (RegistryKey clsKey = Registry.ClassesRoot.OpenSubKey("CLSID\\" + t.GUID.ToString("B"), true)) 
 			{
 				RegistryKey key = null;
-				key = clsKey.OpenSubKey("InprocServer32", true); 
+				using (key = clsKey.OpenSubKey("InprocServer32", true)) 
 				if (key != null) 
 					key.SetValue(null, System.Environment.SystemDirectory + "\\mscoree.dll");
 
@@ -189,16 +189,16 @@ namespace SYREREX
 			Control Prev = usrCtrl.GetNextControl(null, false);
 			do {
 				Prev = usrCtrl.GetNextControl(Prev, false);
-			} while (Prev != null && Prev.CanSelect);
-			if(skr.Equals(Prev) || skr.Equals(Next) || Prev.Contains(skr) || Next.Contains(skr))
-				usrCtrl.SelectNextControl((Control) sender, Prev.Equals(usrCtrl.ActiveControl), true, true, true);
+			} while (Prev != null && !Prev.CanSelect);
+			if(skr.Equals(Prev) || skr.Equals(Next) || (Prev != null && Prev.Contains(skr)) || (Next != null && Next.Contains(skr)))
+				usrCtrl.SelectNextControl((Control) sender, Prev != null && Prev.Equals(usrCtrl.ActiveControl), true, true, true);
 		}
 
 		private static UserControl GetParentUserControl(Control ctrl)
 		{
 			if(ctrl == null) return null;
 			do ctrl = ctrl.Parent;
-			while (ctrl.Parent != null);
+			while (ctrl != null && !(ctrl is UserControl));
 			if(ctrl != null)
 				return (UserControl) ctrl;
 			return null;
@@ -244,10 +244,10 @@ namespace SYREREX
 			if(kb.AltKeyDown)
 			{
 				// Letter virtual-key codes equal the uppercase ASCII codes 65 to 90, so the first
-				// letter with a nonzero key state is returned.
+				// letter whose key is down (high bit of the key state) is returned.
 				for (int i = Asc('A'); i <= Asc('Z'); i++)
 				{
-					if(GetKeyState(i) != 0)
+					if((GetKeyState(i) & KEY_PRESSED) != 0)
 					{
 						return i;
 					}

@@ -34,6 +34,8 @@ namespace SYREREX
                 }
                 break;
             }
+            foreach (RegistryKey r in tmpkeys) r.Close();
+            fkUninstall.Close();
         }
 
         private string winBinary = String.Empty;

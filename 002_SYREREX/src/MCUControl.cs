@@ -166,14 +166,15 @@ namespace SYREREX
 
         void MCU_CommandReceived(string command)
         {
-            if (Handler == null)
+            CommandReceivedHandler handler = Handler;
+            if (handler == null)
                 return;
 
             ZALDEDEX.Logger.IO.Debug("SYREREX DataReceived start");
 
             Task t = new Task(delegate
             {
-                this.Handler.Invoke(
+                handler.Invoke(
                     command,
                     MCUControl.Mapping.ContainsKey(command) ? MCUControl.Mapping[command] : "?");
             });

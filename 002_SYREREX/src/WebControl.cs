@@ -62,6 +62,7 @@ namespace SYREREX
 			// Subscribed in the constructor so every request handled by the server reaches
 			// VBAXTestResponse.
 			WebServer.AXTestResponse += new WebServer.AXTestResponseHandler(AXTestResponse);
+			WebServer.Connect += new EventHandler(WebServer_Connect);
 		}
 
 		#region Properties
@@ -153,6 +154,8 @@ namespace SYREREX
 		{
 			if(disposing && components != null)
 				components.Dispose();
+			if(disposing)
+				WebServer.Stop();
 			base.Dispose(disposing);
 		}
 		

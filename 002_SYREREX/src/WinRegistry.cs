@@ -38,9 +38,12 @@ namespace SYREREX
                         if (re.IsMatch(displayNameValue))
                         {
                             result.Add(regKey);
+                            continue;
                         }
                     }
 					catch { }
+					// A key that does not match is closed here.
+					if (regKey != null) regKey.Close();
 				}
 			return result.ToArray();
 		}

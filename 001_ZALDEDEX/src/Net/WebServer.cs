@@ -111,6 +111,11 @@ namespace ZALDEDEX.Net
 
         public event AXTestResponseHandler AXTestResponse;
 
+        /// <summary>
+        /// Raised for each client request, before it is answered.
+        /// </summary>
+        public event EventHandler Connect;
+
         protected static void AXTestResonse(HttpListenerContext ctx, WebServer Server)
         {
             string rval = "";
@@ -210,6 +215,7 @@ namespace ZALDEDEX.Net
         protected void aggaTest(Object c)
         {
             HttpListenerContext ctx = c as HttpListenerContext;
+            if (Connect != null) Connect(this, EventArgs.Empty);
             
             if (ctx.User != null)
             {
@@ -295,7 +301,8 @@ namespace ZALDEDEX.Net
 
         public void Stop()
         {
-            Listener.Stop();
+            // A second Stop (or a Stop after Dispose of the WebControl) finds the listener closed.
+            if (Listener.IsListening) Listener.Stop();
             Listener.Close();
         }
     }
