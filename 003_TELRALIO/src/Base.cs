@@ -67,7 +67,7 @@ namespace TELRALIO
             // The error code is stored before throwing so that scripts can read LastError after
             // catching the COM error.
             lastError = ErrNo;
-            e.HelpLink = string.Empty;
+            e.HelpLink = helpLink;
             throw e;
         }
     }

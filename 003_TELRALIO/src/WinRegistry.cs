@@ -27,11 +27,16 @@ namespace TELRALIO
                     // skipped silently.
                     string displayName = subKey.GetValue("DisplayName").ToString();
                     if (regex.IsMatch(displayName))
+                    {
                         found.Add(subKey);
+                        continue;
+                    }
                 }
                 catch
                 {
                 }
+                // A key that does not match is closed here.
+                if (subKey != null) subKey.Close();
             }
 
             return found.ToArray();

@@ -23,8 +23,9 @@ namespace TELRALIO
         public bool IsRunning
         {
             get {
-                // Status is cached by ServiceController and is not refreshed here, so it can lag
-                // behind external changes.
+                // ServiceController caches Status, so it is refreshed first to see Start, Stop
+                // and external changes.
+                sc.Refresh();
                 return sc.Status == ServiceControllerStatus.Running;
             }
         }

@@ -8,7 +8,7 @@ namespace SYREREX
     /// Exposes IGenericObjEvents as the COM event source; event names must match the interface
     /// methods.
     /// </summary>
-    [ComSourceInterfaces(typeof(IGenericObj), typeof(IGenericObjEvents))]
+    [ComSourceInterfaces(typeof(IGenericObjEvents), typeof(IGenericObj))]
     [GuidAttribute(GUIDs.COMC_SYREREX)]
     [ComVisible(true)]
     [ClassInterface(ClassInterfaceType.None)]
