@@ -71,6 +71,10 @@ namespace ZALDEDEX
 			{
 				var s = Console.ReadLine();
 
+				// The end of the input ends the session, as 'q' does.
+				if (s == null)
+					return;
+
 				// An empty line reprints the help text instead of running a command.
 				if (s.Length == 0)
 				{
@@ -149,11 +153,16 @@ namespace ZALDEDEX
 			// not reached
 		}
 
-		public static void TestGonio()
+		public static int TestGonio()
 		{
 			// oTest must have the form "r,a", split at the first comma. For example, "10,45" gives
 			// r = 10 and a = 45.
 			int i = oTest.IndexOf(',');
+			if (i < 0)
+			{
+				Console.WriteLine("--test needs r,a");
+				return -1;
+			}
 
 			float r = StringUtil.Float(oTest.Substring(0, i));
 			float a = StringUtil.Float(oTest.Substring(i + 1));
@@ -163,6 +172,7 @@ namespace ZALDEDEX
 			g.Connect("GPIB0", 16, 17);
 
 			g.DoMoveTo(r, a);
+			return 0;
 		}
 
 		public static int Measure()
@@ -276,7 +286,8 @@ namespace ZALDEDEX
 
 			if (!String.IsNullOrEmpty(oTest))
 			{
-				TestGonio();
+				if (TestGonio() != 0)
+					return -1;
 			}
 
 			return 0;
