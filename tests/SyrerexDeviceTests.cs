@@ -55,7 +55,7 @@ namespace Tests
             string beside = Path.Combine(Path.GetDirectoryName(ProgramRunner.Exe), "plugins");
             Directory.CreateDirectory(beside);
             File.Copy(Path.Combine(plugin, "Plugin.dll"), Path.Combine(beside, "Plugin.dll"), true);
-            try { FreshDomain.Run(() => Assert.True(new SYREREXSystem().SupportedDevices.Contains("PluginMeter"))); }
+            try { FreshDomain.Run(() => Assert.Contains("PluginMeter", new SYREREXSystem().SupportedDevices)); }
             finally { Directory.Delete(beside, true); }
         }
 
