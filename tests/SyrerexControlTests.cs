@@ -1,8 +1,6 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Threading;
-using System.Windows.Forms;
 using Microsoft.Win32;
 using SYREREX;
 using Xunit;
@@ -64,38 +62,6 @@ namespace Tests
             {
                 web.Stop();
             }
-        }
-
-        [Fact]
-        public void TabInAChildOfAnAOControlOnAFormMovesOn()
-        {
-            var control = new AOControl();
-            TextBox a = new TextBox(), b = new TextBox();
-            control.Controls.Add(a);
-            control.Controls.Add(b);
-            var form = new Form();
-            form.Controls.Add(control);
-            form.Show();
-            try
-            {
-                control.ActiveControl = a;
-                ActiveX.TabHandler(a, new KeyEventArgs(Keys.Tab));
-                Assert.Same(b, control.ActiveControl);
-            }
-            finally
-            {
-                form.Close();
-            }
-        }
-
-        [Fact]
-        public void SetPropertyOfAControlTakesNothing()
-        {
-            // SetProperty shows message boxes; as a user would, the test closes them.
-            bool done = false;
-            new Thread(() => { while (!done) { Thread.Sleep(300); foreach (Form f in Application.OpenForms.Cast<Form>().ToArray()) f.Invoke((Action)f.Close); } }) { IsBackground = true }.Start();
-            new ValueDisplay().SetProperty("x", null);
-            done = true;
         }
 
         [Fact]

@@ -152,5 +152,40 @@ namespace Tests
             closer.Join();
             Assert.NotNull(box);
         }
+
+        [Fact]
+        public void TabInAChildOfAnAOControlOnAFormMovesOn()
+        {
+            var control = new AOControl();
+            TextBox a = new TextBox(), b = new TextBox();
+            control.Controls.Add(a);
+            control.Controls.Add(b);
+            var form = new Form();
+            form.Controls.Add(control);
+            form.Show();
+            try
+            {
+                control.ActiveControl = a;
+                ActiveX.TabHandler(a, new KeyEventArgs(Keys.Tab));
+                Assert.Same(b, control.ActiveControl);
+            }
+            finally
+            {
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void SetPropertyOfAControlTakesNothing()
+        {
+            // SetProperty shows message boxes; as a user would, the test closes them (the timer
+            // ticks in their modal loop, on this thread).
+            using (var closer = new System.Windows.Forms.Timer { Interval = 300 })
+            {
+                closer.Tick += (s, a) => { foreach (Form f in Application.OpenForms.Cast<Form>().ToArray()) f.Close(); };
+                closer.Start();
+                new ValueDisplay().SetProperty("x", null);
+            }
+        }
     }
 }
