@@ -11,7 +11,7 @@ namespace ZALDEDEX
     {
         #region Singleton
         private static BlockingCollection<LogAction> bc;
-        private static Task huhu;
+        private static Task writer;
        
         private struct LogAction
         {
@@ -50,7 +50,7 @@ namespace ZALDEDEX
         {
             if (bc != null) return;
             bc = new BlockingCollection<LogAction>();
-            huhu = Task.Factory.StartNew(() => {
+            writer = Task.Factory.StartNew(() => {
                 while (true)
                 {
                     LogAction a = bc.Take();                    

@@ -33,8 +33,8 @@ namespace ZALDEDEX.IO
                 t = t.BaseType;
                 if (t.IsGenericType)
                 {
-                    Type gTypeDef = t.GetGenericTypeDefinition();
-                    if (gTypeDef == typeof(Device<>) || gTypeDef == typeof(Device<,>) || gTypeDef == typeof(Device<,,>) || gTypeDef == typeof(Device<, , ,>))
+                    Type genericDefinition = t.GetGenericTypeDefinition();
+                    if (genericDefinition == typeof(Device<>) || genericDefinition == typeof(Device<,>) || genericDefinition == typeof(Device<,,>) || genericDefinition == typeof(Device<, , ,>))
                         return t;
                 }
             }
@@ -88,12 +88,12 @@ namespace ZALDEDEX.IO
             if(baseType==null) 
                 throw new ArgumentException("Type is not a device");
             List<Type> adapters = new List<Type>();
-            Dictionary<Type, Type> connTypeTAdapterType = new Dictionary<Type,Type>();
+            Dictionary<Type, Type> adapterTypeByConnectionType = new Dictionary<Type,Type>();
             foreach (Type aType in Adapter.Types)
             {
                 // Maps each adapter's connection type (the first generic argument of its base
                 // type) to that adapter; two adapters for the same connection type make Add throw.
-                connTypeTAdapterType.Add(aType.BaseType.GetGenericArguments()[0], aType);
+                adapterTypeByConnectionType.Add(aType.BaseType.GetGenericArguments()[0], aType);
             }
 
             Type[] types = baseType.GetGenericArguments();
@@ -101,7 +101,7 @@ namespace ZALDEDEX.IO
             {
                 // Each generic argument of the device base must have an adapter, or the lookup
                 // throws KeyNotFoundException.
-                adapters.Add(connTypeTAdapterType[types[n]]);
+                adapters.Add(adapterTypeByConnectionType[types[n]]);
             }
             return adapters.ToArray();
 
@@ -149,8 +149,8 @@ namespace ZALDEDEX.IO
         public void Connect(string ConnectionUri)
         {
             Logger.IO.Debug(string.Format("ZALDEDEX {0}.Connect(\"{1}\"", this.GetType().Name, ConnectionUri));
-            string[] sCU = ConnectionUri.Split('|');
-            string connectionUri = sCU[sCU.Length - 1];
+            string[] parts = ConnectionUri.Split('|');
+            string connectionUri = parts[parts.Length - 1];
             string deviceId = string.Empty;
             // Without a ':' the whole text is passed to the adapter unchanged and the device id
             // stays empty.

@@ -26,7 +26,7 @@ namespace ZALDEDEX.IO
     /// <summary>
     /// Event handler. Called by the underlying <see cref="SerialPort">port</see> when a receiving event occurs. 
     /// </summary>
-    private static void DataReceviedHandler(object sender, SerialDataReceivedEventArgs e)
+    private static void DataReceivedHandler(object sender, SerialDataReceivedEventArgs e)
     {
       SerialPort port = (SerialPort)sender;
       // Finds the adapter through the shared inUse table by port name, so the static handler needs
@@ -47,7 +47,7 @@ namespace ZALDEDEX.IO
         if (m_OnDataReceivedHandler == null)
         {
           Logger.IO.Debug("Add SerialPort DataReceived handler");
-          port.DataReceived += new SerialDataReceivedEventHandler(DataReceviedHandler);
+          port.DataReceived += new SerialDataReceivedEventHandler(DataReceivedHandler);
         }
 
         m_OnDataReceivedHandler += value;
@@ -61,7 +61,7 @@ namespace ZALDEDEX.IO
         if (m_OnDataReceivedHandler == null)
         {
           Logger.IO.Debug("Remove SerialPort DataReceived handler");
-          port.DataReceived -= new SerialDataReceivedEventHandler(DataReceviedHandler);
+          port.DataReceived -= new SerialDataReceivedEventHandler(DataReceivedHandler);
         }
       }
     }

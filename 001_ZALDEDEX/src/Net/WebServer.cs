@@ -116,7 +116,7 @@ namespace ZALDEDEX.Net
         /// </summary>
         public event EventHandler Connect;
 
-        protected static void AXTestResonse(HttpListenerContext ctx, WebServer Server)
+        protected static void AXTestResponder(HttpListenerContext ctx, WebServer Server)
         {
             string rval = "";
             foreach (string key in ctx.Request.QueryString.AllKeys)
@@ -208,11 +208,11 @@ namespace ZALDEDEX.Net
                 Logger.Error("ohh, " + e.Message);
                 throw;
             }
-            AddResponder(AXTestResonse, new[] { "AXTest" });
+            AddResponder(AXTestResponder, new[] { "AXTest" });
             isInitialized = true;
         }
 
-        protected void aggaTest(Object c)
+        protected void HandleRequest(Object c)
         {
             HttpListenerContext ctx = c as HttpListenerContext;
             if (Connect != null) Connect(this, EventArgs.Empty);
@@ -242,12 +242,12 @@ namespace ZALDEDEX.Net
             }
             try
             {
-                GroupCollection gurke = SelectorRegex.Match(ctx.Request.RawUrl).Groups;
+                GroupCollection groups = SelectorRegex.Match(ctx.Request.RawUrl).Groups;
                 Logger.Debug("*RawUrl* " + ctx.Request.RawUrl);
-                if (gurke.Count == 3 && ResponseDict.ContainsKey(gurke[1].Value))
+                if (groups.Count == 3 && ResponseDict.ContainsKey(groups[1].Value))
                 {
-                    Logger.Debug(" **HANDLER " + gurke[1].Value + " FOUND**  (" + gurke[2].Value + ")");
-                    ResponseDict[gurke[1].Value](ctx, this);
+                    Logger.Debug(" **HANDLER " + groups[1].Value + " FOUND**  (" + groups[2].Value + ")");
+                    ResponseDict[groups[1].Value](ctx, this);
                 }
                 else
                 {
@@ -289,7 +289,7 @@ namespace ZALDEDEX.Net
                 {
                     while (Listener.IsListening)
                     {
-                        ThreadPool.QueueUserWorkItem(aggaTest, Listener.GetContext());
+                        ThreadPool.QueueUserWorkItem(HandleRequest, Listener.GetContext());
                     }
                 }
                 catch (Exception e)

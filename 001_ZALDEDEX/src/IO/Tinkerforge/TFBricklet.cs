@@ -21,14 +21,14 @@ namespace ZALDEDEX.IO.Tinkerforge
     {
       base.OnAfterConnect(adapter);
 
-      string upperCase;
-      string lowerCase;
+      string uid;
+      string connectedUid;
       byte[] firmwareVersion;
       byte[] hardwareVersion;
       int deviceIdentifier;
       char position;
 
-      bricklet.GetIdentity(out upperCase, out lowerCase, out position, out hardwareVersion, out firmwareVersion, out deviceIdentifier);
+      bricklet.GetIdentity(out uid, out connectedUid, out position, out hardwareVersion, out firmwareVersion, out deviceIdentifier);
 
       try
       {
