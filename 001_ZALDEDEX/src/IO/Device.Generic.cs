@@ -46,7 +46,7 @@ namespace ZALDEDEX.IO
 namespace ZALDEDEX.IO
 {
     /// <summary>
-    /// Devices for more adapter types: each adds the hooks for one more, as ReadingDevice.2.cs does.
+    /// Devices for more adapter types: each adds the hooks for one more, as ReadingDevice.MultiAdapter.cs does.
     /// </summary>
     public abstract class Device<A1, A2> : Device<A1>, IDevice<A2>
         where A1 : IAdapter

@@ -31,7 +31,7 @@ namespace ZALDEDEX.IO.Tinkerforge
 
         public double ReadValue(Units unit)
         {
-            return (float)GetValidReading().Data;
+            return GetValidReading().Data;
         }
 
         #endregion    
