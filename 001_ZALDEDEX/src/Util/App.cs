@@ -17,8 +17,8 @@ namespace ZALDEDEX.Util
             {
                 switch ((int)Environment.OSVersion.Platform)
                 {
-                    case 4:
-                    case 6:
+                    case (int)PlatformID.Unix:
+                    case (int)PlatformID.MacOSX:
                     case 128: // MONO
                         return true;
                     default:

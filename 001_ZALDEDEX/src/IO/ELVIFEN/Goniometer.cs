@@ -86,10 +86,9 @@ namespace ZALDEDEX.IO.ELVIFEN
                 do
                 {
                     GoniometerUnitReading gr = m_gu.GetReading();
-                    SetSpeed(gr.AngleH, angleH, (byte)23, (byte)1, ref currentSpeed_H, ref currentDirection_H, ref HSpeedDiff);
-                    SetSpeed(gr.AngleV, angleV, (byte)55, (byte)33, ref currentSpeed_V, ref currentDirection_V, ref VSpeedDiff);
+                    SetSpeed(gr.AngleH, angleH, 23, 1, ref currentSpeed_H, ref currentDirection_H, ref HSpeedDiff);
+                    SetSpeed(gr.AngleV, angleV, 55, 33, ref currentSpeed_V, ref currentDirection_V, ref VSpeedDiff);
                     ControlUnitReading cr = m_cu.GetReading();
-                    Byte status = cr.Data;
                     if (!cr.AutoSwitch)
                     {
                         // If the control unit is not in Auto, the catch below stops both axes
@@ -102,8 +101,8 @@ namespace ZALDEDEX.IO.ELVIFEN
             catch
             {
                 // Any failure sends level 0 in the last direction: 23 or 31 for H, 55 or 63 for V.
-                m_cu.Send((byte)(currentDirection_H < 0 ? (byte)23 : (byte)31));
-                m_cu.Send((byte)(currentDirection_V < 0 ? (byte)55 : (byte)63));
+                m_cu.Send((byte)(currentDirection_H < 0 ? 23 : 31));
+                m_cu.Send((byte)(currentDirection_V < 0 ? 55 : 63));
                 throw;
             }      
         }

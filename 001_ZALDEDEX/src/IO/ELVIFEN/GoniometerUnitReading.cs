@@ -14,7 +14,7 @@ namespace ZALDEDEX.IO.ELVIFEN
 		/// <summary>
 		/// Only the low four bits of the status digit are kept.
 		/// </summary>
-		public GonioStatus Status {	get	{ byte status = Convert.ToByte(Data.Substring(12,1)); return (GonioStatus)(byte)(status&0x0F); } }
+		public GonioStatus Status {	get	{ byte status = Convert.ToByte(Data.Substring(12,1)); return (GonioStatus)(status&0x0F); } }
 		public override string ToString()
 		{
 			return Data;

@@ -15,7 +15,7 @@ namespace ZALDEDEX.IO.Tinkerforge
     internal global::Tinkerforge.IPConnection ipcon;
 
     #region ITF implementation
-    public object IPConnection { get { return (object)ipcon; } }
+    public object IPConnection { get { return ipcon; } }
     #endregion
 
     public static string[] Available

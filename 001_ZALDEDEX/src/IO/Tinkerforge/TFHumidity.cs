@@ -10,7 +10,7 @@ namespace ZALDEDEX.IO.Tinkerforge
     {
       // The bricklet reports tenths of a percent, so 456 becomes 45.6 %, which matches the 0.1
       // resolution.
-      reading.SetData((float)bricklet.GetHumidity() / 10f);
+      reading.SetData(bricklet.GetHumidity() / 10f);
     }
     #endregion
 

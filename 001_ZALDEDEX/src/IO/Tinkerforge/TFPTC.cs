@@ -9,7 +9,7 @@ namespace ZALDEDEX.IO.Tinkerforge
     protected override void DoRead(ref Reading<float> reading)
     {
       // The bricklet reports hundredths of a degree, so 2250 becomes 22.50 °C.
-      reading.SetData((float)bricklet.GetTemperature()/100f);
+      reading.SetData(bricklet.GetTemperature()/100f);
     }
     #endregion
 

@@ -12,7 +12,7 @@ namespace ZALDEDEX.IO.Tinkerforge
     {
       // The raw position is stored without scaling, unlike the other sensors, which divide their
       // raw values.
-      reading.SetData(((float)bricklet.GetPosition()));
+      reading.SetData(bricklet.GetPosition());
     }
     #endregion
 

@@ -52,8 +52,7 @@ namespace ZALDEDEX.IO.Wyler
               _nInputData = 0;
               int idx;
               byte[] b= new byte[40];
-              int n = 0;
-              n = Connection.Read(b,b.Length);
+              int n = Connection.Read(b,b.Length);
               if (n < 24) throw new IOException("BlueClino problem");
               for (idx = n-11;idx < n-3;idx++) {
                   _nInputData = _nInputData << 4;
