@@ -21,8 +21,8 @@ namespace SYREREX
             RegistryKey fkUninstall =
                 Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\Uninstall");
 
-            RegistryKey[] tmpkeys = WinRegistry.FindByDisplayName(fkUninstall, @"^gnuplot 5.*");
-            foreach (RegistryKey r in tmpkeys)
+            RegistryKey[] gnuplotKeys = WinRegistry.FindByDisplayName(fkUninstall, @"^gnuplot 5.*");
+            foreach (RegistryKey r in gnuplotKeys)
             {
                 try
                 {
@@ -34,7 +34,7 @@ namespace SYREREX
                 }
                 break;
             }
-            foreach (RegistryKey r in tmpkeys) r.Close();
+            foreach (RegistryKey r in gnuplotKeys) r.Close();
             fkUninstall.Close();
         }
 

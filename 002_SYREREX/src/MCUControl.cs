@@ -82,15 +82,15 @@ namespace SYREREX
                 }
                 else if (Data.StartsWith("\x1b=  "))
                 {
-                    string flex = string.Empty;
+                    string speed = string.Empty;
                     if (Data.Length == 27)
                         Data = Data.Substring(0, 6) + " " + Data.Substring(6);
                     else
-                        flex = (Data[6] == 's') ? " slow" : " fast";
+                        speed = (Data[6] == 's') ? " slow" : " fast";
                     Data = Data.Replace(',', '.');
                     Command = string.Format("DIS:SEN Head{0}{1} ({2},{3});DIS:PHO {4};DIS:PHO:DIM {5}",
                         Data[5], // Head
-                        flex, // slow or fast
+                        speed, // slow or fast
                         Data.Substring(21, 3), // azimuth
                         Data.Substring(25, 3), // polar
                         Data.Substring(9, 9), // RGB
