@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using System.Windows.Forms;
 using ZALDEDEX.IO.ELVIFEN;
 
 namespace SYREREX

@@ -3,6 +3,7 @@
 using System;
 using System.Runtime.InteropServices;
 using ZALDEDEX.IO.ELVIFEN;
+using ZALDEDEX;
 
 
 namespace SYREREX

@@ -1,5 +1,0 @@
-using ZALDEDEX;
-
-namespace SYREREX
-{
-}
