@@ -1,8 +1,8 @@
 using System;
 using System.Runtime.InteropServices;
 
-using A = ZALDEDEX.IO.Adapter;
-using ASE = ZALDEDEX.IO.ISERIAL;
+using ZALDEDEXAdapter = ZALDEDEX.IO.Adapter;
+using ISERIAL = ZALDEDEX.IO.ISERIAL;
 
 namespace TELRALIO.IO
 {
@@ -18,15 +18,15 @@ namespace TELRALIO.IO
 
         public SerialAdapter(string name)
         {
-            serialAdapter = A.Get(name);
+            serialAdapter = ZALDEDEXAdapter.Get(name);
         }
 
         [ComVisible(true)]
         public int BaudRate
         {
             // The cast throws InvalidCastException if the named adapter is not a serial one.
-            get { return ((ASE)serialAdapter).BaudRate; }
-            set { ((ASE)serialAdapter).BaudRate = value; }
+            get { return ((ISERIAL)serialAdapter).BaudRate; }
+            set { ((ISERIAL)serialAdapter).BaudRate = value; }
         }
     }
 }
