@@ -10,7 +10,7 @@ namespace SYREREX
 	[ComVisible(true)]
 	[ClassInterface(ClassInterfaceType.None)]
 	[ComSourceInterfaces(typeof(IAdapter))]
-	[Guid("D56669FE-F4CB-49D1-91C8-A898084D2498")]
+	[Guid(GUIDs.COM_Adapter)]
 	public abstract class Adapter : AOBase, IAdapter
 	{
 		/// <summary>

@@ -10,7 +10,7 @@ namespace SYREREX
     /// The Interface to be used by COM-Code
     /// </summary>
     [ComVisible(true)]
-    [Guid("08B080B1-D025-4502-BCEC-D6EE7B312E35")]
+    [Guid(GUIDs.COM_AngleList)]
     [ClassInterface(ClassInterfaceType.None)]
     [ComSourceInterfaces(typeof(IAngleList))]
     public class AngleList : AOBase, IAngleList

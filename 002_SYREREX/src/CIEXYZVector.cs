@@ -8,7 +8,7 @@ namespace SYREREX
 {
 
     [ComVisible(true)]
-    [Guid("ED488354-5DA8-44C5-B92B-8E7EA3E136AB")]
+    [Guid(GUIDs.COM_CIEXYZVector)]
     [ClassInterface(ClassInterfaceType.None)]
     [ComSourceInterfaces(typeof(ICIEXYZVector))]
     public sealed class CIEXYZVector : AOBase, ICIEXYZVector

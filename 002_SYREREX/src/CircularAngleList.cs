@@ -10,7 +10,7 @@ namespace SYREREX
     /// The Interface to be used by COM-Code
     /// </summary>
     [ComVisible(true)]
-    [Guid("D79C5954-3CFC-48DC-98A9-0DCD12756508")]
+    [Guid(GUIDs.COM_CircularAngleList)]
     [ClassInterface(ClassInterfaceType.None)]
     [ComSourceInterfaces(typeof(IAngleList), typeof(ICircularAngleList))]
     public sealed class CircularAngleList : AngleList, ICircularAngleList

@@ -7,7 +7,7 @@ namespace SYREREX
 	[ComVisible(true)]
 	[ClassInterface(ClassInterfaceType.None)]
 	[ComSourceInterfaces(typeof(IColorimetry))]
-	[Guid("ABD379D3-A1DB-4A9D-A910-62C843CCE518")]
+	[Guid(GUIDs.COM_Colorimetry)]
 	public class Colorimetry : AOBase, IColorimetry
 	{
 		public double[] CalculateCQS901(ref double[] wavelengthValues,ref double[] spectralValues)

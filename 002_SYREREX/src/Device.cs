@@ -9,7 +9,7 @@ namespace SYREREX
 	[ComVisible(true)]
 	[ClassInterface(ClassInterfaceType.None)]
 	[ComSourceInterfaces(typeof(IDevice),typeof(IAOBase))]
-	[Guid("BB437BA2-EBA8-4298-B7D1-1FB15ED37137")]
+	[Guid(GUIDs.COM_Device)]
 	public class Device : AOBase, IDevice, IAOBase
 	{
 		internal ZALDEDEX.IO.Device device;

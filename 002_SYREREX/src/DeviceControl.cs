@@ -9,7 +9,7 @@ namespace SYREREX
 	[ComVisible(true)]
 	[ClassInterface(ClassInterfaceType.None)]
 	[ComSourceInterfaces(typeof(IDeviceControl), typeof(IAOBase))]
-	[Guid("C6482963-7D58-4112-AFE3-6A183647226E")]
+	[Guid(GUIDs.COM_DeviceControl)]
 	public class DeviceControl : AOControl, IDeviceControl
 	{
 		private Device m_device;

@@ -10,7 +10,7 @@ namespace SYREREX
 	[ComVisible(true)]
 	[ClassInterface(ClassInterfaceType.None)]
 	[ComSourceInterfaces(typeof(IGoniometer), typeof(IGODS))]
-	[Guid("74AC97EF-713F-4E18-902D-64A43EEE4ADA")]
+	[Guid(GUIDs.COM_GODS)]
 	public class GODS : Goniometer, IGODS
 	{
 		/// <summary>

@@ -10,7 +10,7 @@ namespace SYREREX
 	[ComVisible(true)]
 	[ClassInterface(ClassInterfaceType.None)]
 	[ComSourceInterfaces(typeof(IGOH), typeof(IGoniometer))]
-	[Guid("AA876E0B-A0F9-42F0-856A-6ADD91E32666")]
+	[Guid(GUIDs.COM_GOH)]
 	public class GOH : Goniometer, IGOH
 	{
 		public GOH() : base()

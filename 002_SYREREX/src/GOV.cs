@@ -10,7 +10,7 @@ namespace SYREREX
 	[ComVisible(true)]
 	[ClassInterface(ClassInterfaceType.None)]
 	[ComSourceInterfaces(typeof(IGOV), typeof(IGoniometer))]
-	[Guid("0E796EA8-ADC9-4861-8096-ADEE052136FC")]
+	[Guid(GUIDs.COM_GOV)]
 	public class GOV : Goniometer, IGOV
 	{
 		/// <summary>

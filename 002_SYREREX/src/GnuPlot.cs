@@ -9,7 +9,7 @@ using System.Diagnostics;
 namespace SYREREX
 {
     [ComVisible(true)]
-    [Guid("8DC79558-7EC7-43BB-8348-D3C2501A9D63")]
+    [Guid(GUIDs.COM_GnuPlot)]
     [ClassInterface(ClassInterfaceType.None)]
     [ComSourceInterfaces(typeof(IGnuPlot))]
     public class GnuPlot : AOBase, IGnuPlot

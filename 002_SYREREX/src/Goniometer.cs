@@ -11,7 +11,7 @@ namespace SYREREX
 	[ComVisible(true)]
 	[ClassInterface(ClassInterfaceType.None)]
 	[ComSourceInterfaces(typeof(IAOBase), typeof(IGoniometer))]
-	[Guid("7293A84C-33CC-4098-8A44-E831909BED3E")]
+	[Guid(GUIDs.COM_Goniometer)]
 	public class Goniometer : AOBase, IGoniometer
 	{
 		/// <summary>

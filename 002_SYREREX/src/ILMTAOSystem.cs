@@ -13,7 +13,7 @@ namespace SYREREX
     /// COM clients bind to this interface through its Guid and DispIds, so changing either, or
     /// reusing a DispId for another member, breaks existing scripts.
     /// </summary>
-    [Guid("F01C62B4-AE0F-4BBF-BCC2-DFEF5DAB34DF")]
+    [Guid(GUIDs.COM_ILMTAOSystem)]
     [ComVisible(true)]
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface ILMTAOSystem

@@ -7,7 +7,7 @@ namespace SYREREX
     /// Logger instance supporting log4net and proprietary logging
     /// </summary>
     [ComVisible(true)]
-    [Guid("D61BB54B-C368-4FEB-BFF4-6F6A3FD10D00")]
+    [Guid(GUIDs.COM_ILogger)]
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface ILogger
     {

@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 
 namespace SYREREX
 {
-    [Guid("156C28B0-EC86-418B-AEDD-80BB788892DF")]
+    [Guid(GUIDs.COM_IMCUControl)]
     [ComVisible(true)]
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface IMCUControl:IDeviceControl

@@ -6,7 +6,7 @@ namespace SYREREX
     /// <summary>
     /// Event source interface. COM clients sink these DispIds to receive commands from the remote.
     /// </summary>
-    [Guid("F13FFD6E-B04E-4D33-B9CB-0BCA37BF17B2")]
+    [Guid(GUIDs.COM_IMCUControlEvents)]
     [ComVisible(true)]
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface IMCUControlEvents

@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 
 namespace SYREREX
 {
-    [Guid("A04E70EB-CF6F-4B8F-8D00-B956FFDBBF7F")]
+    [Guid(GUIDs.COM_IPlaneSystem)]
     [ComVisible(true)]
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface IPlaneSystem

@@ -8,7 +8,7 @@ namespace SYREREX
     /// DispIds 1 to 5 and 90 to 121 match ISensor, so script code written for sensors also works on
     /// the multiplexer.
     /// </summary>
-    [Guid("3426FA7E-932A-49D5-9C7C-29CD21B8CB2F")]
+    [Guid(GUIDs.COM_IPwmMux)]
     [ComVisible(true)]
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface IPwmMux:IDevice

@@ -7,7 +7,7 @@ namespace SYREREX
     /// Min and Max are independent setters, and the interface does not enforce that Min is less
     /// than or equal to Max.
     /// </summary>
-    [Guid("2BF925F0-1722-4A41-8D3E-4F86A863B2B3")]
+    [Guid(GUIDs.COM_IRange)]
     [ComVisible(true)]
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface IRange:IAOBase

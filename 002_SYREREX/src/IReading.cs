@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 
 namespace SYREREX
 {
-    [Guid("6CEB8329-9BAA-45B5-87D1-C78B350A579D")]
+    [Guid(GUIDs.COM_IReading)]
     [ComVisible(true)]
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface IReading:IAOBase

@@ -7,7 +7,7 @@ namespace SYREREX
     /// The COM type library does not carry inherited dispatch members, so every member is declared
     /// here again with fixed DispIds.
     /// </summary>
-    [Guid("483EE1A0-60ED-4F6A-B0A3-99D0BA461710")]
+    [Guid(GUIDs.COM_ISensor)]
     [ComVisible(true)]
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface ISensor:IDevice

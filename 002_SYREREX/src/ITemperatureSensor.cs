@@ -6,7 +6,7 @@ namespace SYREREX
     /// <summary>
     /// The TemperatureSensor represents a virtual thermometer. It inherits from the Sensor class. It’s only function is to read the temperature.
     /// </summary>
-    [Guid("178032ED-B8C7-4125-8725-83ACE76FE8D7")]
+    [Guid(GUIDs.COM_ITemperatureSensor)]
     [ComVisible(true)]
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface ITemperatureSensor : ISensor

@@ -8,7 +8,7 @@ namespace SYREREX
     /// Settings for one numeric display. The format is controlled by Digits, FixedDecimal, the
     /// unit, the exponent and the sign mode.
     /// </summary>
-    [Guid("E03E6130-4FBF-4DF4-B865-DD084658F404")]
+    [Guid(GUIDs.COM_IValueDisplay)]
     [ComVisible(true)]
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface IValueDisplay:IAOBase

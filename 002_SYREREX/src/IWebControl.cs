@@ -8,7 +8,7 @@ namespace SYREREX
     /// These members have no DispId attributes, so their dispatch IDs are assigned automatically
     /// and depend on the order in which they are declared.
     /// </summary>
-    [Guid("1D6DEAD2-BEAD-48AB-A412-30E863552060")]
+    [Guid(GUIDs.COM_IWebControl)]
     [ComVisible(true)]
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface IWebControl

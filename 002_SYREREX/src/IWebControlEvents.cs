@@ -7,7 +7,7 @@ namespace SYREREX
     /// Event sink for the web server. The response is passed by ref so that the handler can fill it
     /// in.
     /// </summary>
-    [Guid("B1BAB10D-6D1E-46B6-A708-6931B6B4DBBC")]
+    [Guid(GUIDs.COM_IWebControlEvents)]
     [ComVisible(true)]
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface IWebControlEvents

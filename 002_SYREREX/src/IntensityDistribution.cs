@@ -10,7 +10,7 @@ using ZALDEDEX.Device;
 namespace SYREREX
 {
     [ComVisible(true)]
-    [Guid("3A939A19-77D4-46FB-8A77-8774AFA64D0F")]
+    [Guid(GUIDs.COM_IntensityDistribution)]
     [ClassInterface(ClassInterfaceType.None)]
     [ComSourceInterfaces(typeof(IIntensityDistribution))]
     public class IntensityDistribution : AOBase, IIntensityDistribution

@@ -11,7 +11,7 @@ namespace SYREREX
 	[ComVisible(true)]
 	[ClassInterface(ClassInterfaceType.None)]
 	[ComSourceInterfaces(typeof(ISensor), typeof(IL1009))]
-	[Guid("863E58D4-B221-4F1E-9670-4494F679C26E")]
+	[Guid(GUIDs.COM_L1009)]
 	public class L1009 : Sensor
 	{
 		public L1009()

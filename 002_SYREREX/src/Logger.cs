@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 namespace SYREREX
 {
 	[ComVisible(true)]
-	[Guid("25DA290E-CA38-4E87-A1CF-62E38F8202D1")]
+	[Guid(GUIDs.COM_Logger)]
     [ClassInterface(ClassInterfaceType.None)]
     [ComSourceInterfaces(typeof(ILogger))]
     public class Logger : AOBase, ILogger

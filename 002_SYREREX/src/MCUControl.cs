@@ -12,7 +12,7 @@ using ZALDEDEX;
 namespace SYREREX
 {
     [ComVisible(true)]
-    [Guid("9A8ECB62-9090-43B2-8248-12FC12AD1C46")]
+    [Guid(GUIDs.COM_MCUControl)]
     [ClassInterface(ClassInterfaceType.None)]
     [ComSourceInterfaces(typeof(IMCUControlEvents), typeof(IMCUControl))]
     public class MCUControl : DeviceControl, IMCUControl

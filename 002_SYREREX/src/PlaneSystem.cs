@@ -14,7 +14,7 @@ namespace SYREREX
     /// A class representing system of planse (enum without enum, for COM)
     /// </summary>
     [ComVisible(true)]
-    [Guid("E981D1C6-2995-41D6-B384-C786320D3E5F")]
+    [Guid(GUIDs.COM_PlaneSystem)]
     [ClassInterface(ClassInterfaceType.None)]
     [ComSourceInterfaces(typeof(IPlaneSystem))]
     public sealed class PlaneSystem : AOBase, IPlaneSystem

@@ -10,7 +10,7 @@ namespace SYREREX
 {
 	[ComVisible(true)]
     [ClassInterface(ClassInterfaceType.None)]
-	[Guid("2E5D6751-DF8F-47B3-B136-08111AF515B5")]
+	[Guid(GUIDs.COM_PwmMux)]
     [ComSourceInterfaces(typeof(IAOBase), typeof(IDevice), typeof(IPwmMux))]
     public class PwmMux : Device, IPwmMux
 	{

@@ -9,7 +9,7 @@ using Tools.LMTConversion;
 namespace SYREREX
 {
     [ComVisible(true)]
-    [Guid("A767A7B9-F621-47A9-A820-4451328B5E4D")]
+    [Guid(GUIDs.COM_Range)]
     [ClassInterface(ClassInterfaceType.None)]
     [ComSourceInterfaces(typeof(IRange), typeof(IAOBase))]
     public class Range : AOBase, IRange

@@ -7,7 +7,7 @@ using System.Runtime.InteropServices;
 namespace SYREREX
 {
     [ComVisible(true)]
-    [Guid("36DA1B56-AA80-444B-B3B9-BE4F1565C826")]
+    [Guid(GUIDs.COM_Reading)]
     [ClassInterface(ClassInterfaceType.None)]
     [ComSourceInterfaces(typeof(IReading))]
     public class Reading : AOBase, IReading

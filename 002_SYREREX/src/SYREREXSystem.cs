@@ -18,7 +18,7 @@ namespace SYREREX
     /// Basic SYREREX functions, loggin, plugin directory, version
     /// </summary>
     [ComVisible(true)]
-    [Guid("8BA807B8-7482-4EEB-A818-5A11D665DAB1")]
+    [Guid(GUIDs.COM_SYREREXSystem)]
     [ClassInterface(ClassInterfaceType.None)]
     [ComSourceInterfaces(typeof(ILMTAOSystem))]
     public class SYREREXSystem : AOBase, ILMTAOSystem

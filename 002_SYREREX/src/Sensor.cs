@@ -9,7 +9,7 @@ namespace SYREREX
 	[ComVisible(true)]
 	[ClassInterface(ClassInterfaceType.None)]
 	[ComSourceInterfaces(typeof(IAOBase), typeof(IDevice), typeof(ISensor))]
-	[Guid("E61CCB9A-C806-44C2-8DB4-B919E4DC32BA")]
+	[Guid(GUIDs.COM_Sensor)]
 	public class Sensor : Device, ISensor
 	{
 		/// <summary>

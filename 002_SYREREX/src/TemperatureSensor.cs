@@ -9,7 +9,7 @@ namespace SYREREX
 	[ComVisible(true)]
 	[ClassInterface(ClassInterfaceType.None)]
 	[ComSourceInterfaces(typeof(ITemperatureSensor))]
-	[Guid("55210A54-9F9A-43A7-A3A0-75F6AC536016")]
+	[Guid(GUIDs.COM_TemperatureSensor)]
 	public class TemperatureSensor : Sensor, ITemperatureSensor
 	{
 		/// <summary>

@@ -12,7 +12,7 @@ namespace SYREREX
 {
 
     // let's make it ActiveX-compatible
-    [Guid("167551B2-D3D2-4F21-B52C-C8B6EEED89B1")]
+    [Guid(GUIDs.COM_ValueDisplay)]
     [ClassInterface(ClassInterfaceType.None)]
     [ComVisible(true)]
     [ComSourceInterfaces(typeof(IValueDisplay), typeof(IAOBase))]

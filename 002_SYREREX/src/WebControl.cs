@@ -16,7 +16,7 @@ namespace SYREREX
 	[ComVisible(true)]
 	[ClassInterface(ClassInterfaceType.None)]
 	[ComSourceInterfaces(typeof(IWebControlEvents), typeof(IWebControl))]
-	[Guid("7AAA1232-E3DB-4268-966C-CDB9FBA3CAD6")]
+	[Guid(GUIDs.COM_WebControl)]
 	public class WebControl : AOControl, IWebControl
 	{
 		[EditorBrowsable(EditorBrowsableState.Never)]
