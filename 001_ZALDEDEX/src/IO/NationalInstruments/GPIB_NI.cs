@@ -358,8 +358,8 @@ namespace ZALDEDEX.IO.NationalInstruments
         /// </summary>
         private static StatusWord CheckIBSTA(StatusWord ibsta)
         {
-            if (((UInt16) ibsta & 0x4000) == 0x4000) throw new TimeoutException(_Prefix);
-            if (((UInt16)ibsta & 0x8000) == 0x8000) throw new IO.IOException((_Prefix + " " + ibsta));
+            if ((ibsta & StatusWord.TIMO) == StatusWord.TIMO) throw new TimeoutException(_Prefix);
+            if ((ibsta & StatusWord.ERR) == StatusWord.ERR) throw new IO.IOException((_Prefix + " " + ibsta));
             return ibsta;
         }
 
@@ -379,7 +379,7 @@ namespace ZALDEDEX.IO.NationalInstruments
 
         /// <summary>
         /// Lists adapters by probing board indices 0 to 7 only. Each one is opened with a short
-        /// timeout code (3) and taken offline straight away, so probing leaves no handle open.
+        /// timeout code (T100us) and taken offline straight away, so probing leaves no handle open.
         /// </summary>
         public static string[] Available
         {
@@ -392,7 +392,7 @@ namespace ZALDEDEX.IO.NationalInstruments
                     for (Int16 i = 0; i < 8; i++)
                     {
                         // A non-negative handle alone is not taken as proof; iberr must also be 0.
-                        if ((handle = ibdev(i, NO_SAD, NO_SAD, 3, 0, REOS)) >= 0)
+                        if ((handle = ibdev(i, NO_SAD, NO_SAD, T100us, 0, REOS)) >= 0)
                         {
                             if (ThreadIberr() == 0)
                                 Names.Add(AdapterNumToName(i));
